@@ -62,7 +62,7 @@ public class GameRequest
         lastRequestURL = url;
         // Passing Client.NetworkWaiting shows the waiting display; the no-dialog variant passes
         // null instead.
-        URLRequest request = new URLRequest(url: url, success: onSuccess, failure: onFailed, displayWaiting: Client.NetworkWaiting)
+        URLRequest request = new URLRequest(url: url, success: onSuccess, failed: onFailed, waiting: Client.NetworkWaiting)
             .WithParam(httpMethod, @params);
 
         // With no network the request is never sent and no callback runs; only a non-silent mode
@@ -129,7 +129,7 @@ public class GameRequest
         string url = "https://api.example/se_develop_services/SEServices.asmx/" + path;
         lastRequestURL = url;
 
-        URLRequest request = new URLRequest(url: url, success: onSuccess, failure: onFailed, displayWaiting: null)
+        URLRequest request = new URLRequest(url: url, success: onSuccess, failed: onFailed, waiting: null)
             .WithParam(httpMethod, @params);
 
         // Same reachability rule as the dialog variant: nothing is sent and no callback runs when

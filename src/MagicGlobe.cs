@@ -253,7 +253,7 @@ public class MagicGlobe : Support {
 	/// </summary>
 	public bool CheckLoopType (CiviType type) {
 		foreach (Support support in TileManager.instance.listSupport) {
-			if (support.type == SupportType.MagicGlobe && ((MagicGlobe)support).resultTarget.civiTypeResult == type) {
+			if (support.type == SupportType.Flag && ((MagicGlobe)support).resultTarget.civiTypeResult == type) {
 				return false;
 			}
 		}

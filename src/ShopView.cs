@@ -165,7 +165,7 @@ public class ShopView : View
                 UnityEngine.Debug.LogError ("--------> Remove ads successful");
                 RemoveAdsInGame ();
                 if (UserManager.PlayerProfile != null) {
-                    GameServices.GameService _objService = new GameServices.GameService ();
+                    GameService _objService = new GameService ();
                     StartCoroutine (_objService.RemoveAds (
                         () => {
                             BoughtItemFinished (LocalizationManager.StringForKey ("Remove Ads successfully!"));
@@ -181,7 +181,7 @@ public class ShopView : View
                 UnityEngine.Debug.LogError ("-----> bought premium successful");
                 UnlockPremiumPacks ();
                 if (UserManager.PlayerProfile != null) {
-                    GameServices.GameService _objService = new GameServices.GameService ();
+                    GameService _objService = new GameService ();
                     StartCoroutine (_objService.BoughtPremium (
                         () => {
                             BoughtItemFinished (LocalizationManager.StringForKey ("Remove Ads and unlock packages successfully!"));
@@ -309,7 +309,7 @@ public class ShopView : View
                         UnityEngine.Debug.LogError("--------> Remove ads successful");
                         RemoveAdsInGame();
                         if (UserManager.PlayerProfile != null) {
-                            GameServices.GameService _objService = new GameServices.GameService ();
+                            GameService _objService = new GameService ();
                             StartCoroutine (_objService.RemoveAds (
                                 () => {
                                     BoughtItemFinished(LocalizationManager.StringForKey("Remove Ads successfully!"));
@@ -325,7 +325,7 @@ public class ShopView : View
                         UnityEngine.Debug.LogError("-----> bought premium successful");
                         UnlockPremiumPacks();
                         if (UserManager.PlayerProfile != null) {
-                            GameServices.GameService _objService = new GameServices.GameService ();
+                            GameService _objService = new GameService ();
                             StartCoroutine (_objService.BoughtPremium (
                                 () => {
                                     BoughtItemFinished(LocalizationManager.StringForKey("Remove Ads and unlock packages successfully!"));

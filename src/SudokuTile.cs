@@ -1,6 +1,4 @@
 using UnityEngine;
-using cti;
-using DG.Tweening;
 
 /// <summary>
 /// Plain data for one board cell: its value, region type and whether it is filled.

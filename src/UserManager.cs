@@ -380,7 +380,7 @@ public class UserManager : SingletonMono<UserManager>
 	private void SyncMechanicLevelInfo()
 	{
 		List<Dictionary<string, string>> infoList = new List<Dictionary<string, string>>();
-		for(int mechanicIndex = (int)GameMechanic.Classic; mechanicIndex <= (int)GameMechanic.Hard; mechanicIndex++)
+		for(int mechanicIndex = (int)GameMechanic.Classic; mechanicIndex <= (int)GameMechanic.SlotWheel; mechanicIndex++)
 		{
 			GameMechanic mechanic = (GameMechanic)mechanicIndex;
 			if (SingletonMono<DataManager>.instance.UnlockStatusOfMechanic(mechanic) == false)

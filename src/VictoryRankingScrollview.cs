@@ -132,7 +132,7 @@ public class VictoryRankingScrollview : MonoBehaviour {
     }
 
     private void GetRankingList() {
-        GameServices.GameService gameServiceObject = new GameServices.GameService();
+        GameService gameServiceObject = new GameService();
         StartCoroutine(gameServiceObject.GetLevelRankingMethod(
             delegate(object response) {
                 if(response.ToString() == "ERROR")
