@@ -122,7 +122,7 @@ namespace UnityEngine
 		/// <summary>Where OpenURL prints the address (the console by default).</summary>
 		public static TextWriter UrlSink = Console.Out;
 
-		public static string productName = "SugarLand";
+		public static string productName = "Game";
 
 		public static int targetFrameRate { get; set; }
 
