@@ -31,7 +31,7 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject (string name, params Type[] components) : this (name, typeof(Transform))
+		public GameObject (string name, params Type[] components) : this (name, Array.Find (components, t => t == typeof(RectTransform)) ?? typeof(Transform))
 		{
 			foreach (Type t in components)
 				if (!typeof(Transform).IsAssignableFrom (t))
