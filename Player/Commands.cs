@@ -1,0 +1,378 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The typed commands: look, press, tap, wait and quit. Each turns into what a player's touch or
+/// the button wired in the scene would do, followed by the rest of that frame.
+/// </summary>
+public class Commands
+{
+	private readonly TextWriter output;
+
+	public bool quit;
+
+	public Commands(TextWriter output)
+	{
+		this.output = output;
+	}
+
+	public void Run(TextReader input)
+	{
+		string line;
+		while (!quit && (line = input.ReadLine()) != null)
+		{
+			Execute(line);
+		}
+	}
+
+	public void Execute(string line)
+	{
+		List<string> words = Split(line);
+		if (words.Count == 0 || words[0].StartsWith("#"))
+		{
+			return;
+		}
+		int errors = Engine.Exceptions.Count;
+		switch (words[0])
+		{
+		case "look":
+			Look();
+			break;
+		case "press":
+			if (words.Count < 3)
+			{
+				output.WriteLine("usage: press <object> <Method> [text]");
+				break;
+			}
+			Press(words[1], words[2], words.Count > 3 ? string.Join(" ", words.Skip(3)) : null);
+			break;
+		case "tap":
+			if (words.Count < 2)
+			{
+				output.WriteLine("usage: tap <object>");
+				break;
+			}
+			Tap(words[1]);
+			break;
+		case "wait":
+			float seconds;
+			if (words.Count < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+			{
+				output.WriteLine("usage: wait <seconds>");
+				break;
+			}
+			Engine.Run(seconds);
+			break;
+		case "quit":
+			quit = true;
+			break;
+		default:
+			output.WriteLine("unknown command '" + words[0] + "' (look, press, tap, wait, quit)");
+			break;
+		}
+		for (int i = errors; i < Engine.Exceptions.Count; i++)
+		{
+			Exception e = Engine.Exceptions[i];
+			output.WriteLine("! script error: " + e.GetType().Name + ": " + e.Message + " (see the log)");
+		}
+		output.Flush();
+	}
+
+	private static List<string> Split(string line)
+	{
+		List<string> words = new List<string>();
+		StringBuilder word = null;
+		bool quoted = false;
+		foreach (char c in line.Trim())
+		{
+			if (c == '"')
+			{
+				quoted = !quoted;
+				word = word ?? new StringBuilder();
+			}
+			else if (char.IsWhiteSpace(c) && !quoted)
+			{
+				if (word != null)
+				{
+					words.Add(word.ToString());
+				}
+				word = null;
+			}
+			else
+			{
+				word = (word ?? new StringBuilder()).Append(c);
+			}
+		}
+		if (word != null)
+		{
+			words.Add(word.ToString());
+		}
+		return words;
+	}
+
+	#region Finding objects
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	private static IEnumerable<GameObject> ActiveObjects()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject);
+	}
+
+	/// <summary>
+	/// An active object named by class (when one is active), by name, or by the end of its path.
+	/// </summary>
+	private GameObject Resolve(string what, out Component byClass)
+	{
+		byClass = null;
+		List<Component> components = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+			.Where(c => c.GetType().Name == what).Cast<Component>().ToList();
+		List<GameObject> found = components.Select(c => c.gameObject).Distinct().ToList();
+		if (found.Count == 1)
+		{
+			byClass = components[0];
+			return found[0];
+		}
+		if (found.Count == 0)
+		{
+			found = ActiveObjects().Where(go => go.name == what).ToList();
+		}
+		if (found.Count == 0)
+		{
+			found = ActiveObjects().Where(go => ("/" + PathOf(go.transform)).EndsWith("/" + what)).ToList();
+		}
+		if (found.Count == 1)
+		{
+			return found[0];
+		}
+		if (found.Count == 0)
+		{
+			output.WriteLine("nothing active is named '" + what + "'");
+		}
+		else
+		{
+			output.WriteLine("several active objects answer to '" + what + "'; name one by its path:");
+			foreach (GameObject go in found.Take(12))
+			{
+				output.WriteLine("  " + PathOf(go.transform));
+			}
+		}
+		return null;
+	}
+
+	#endregion
+
+	#region press and tap
+
+	private void Press(string what, string methodName, string text)
+	{
+		Component byClass;
+		GameObject target = Resolve(what, out byClass);
+		if (target == null)
+		{
+			return;
+		}
+		IEnumerable<Component> candidates = byClass != null ? new[] { byClass } : target.GetComponents<MonoBehaviour>().Cast<Component>();
+		foreach (Component c in candidates)
+		{
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != methodName || ps.Length > 1 || (ps.Length == 1) != (text != null))
+				{
+					continue;
+				}
+				object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(text, ps[0].ParameterType) };
+				try
+				{
+					m.Invoke(c, args);
+				}
+				catch (TargetInvocationException e)
+				{
+					Engine.LogException(e.InnerException);
+				}
+				Engine.Step();
+				return;
+			}
+		}
+		output.WriteLine(PathOf(target.transform) + " has no public " + methodName + (text != null ? " taking a value" : "()"));
+	}
+
+	private static object Convert(string text, Type type)
+	{
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, text);
+		}
+		return type == typeof(string) ? text : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	private void Tap(string what)
+	{
+		Component byClass;
+		GameObject target = Resolve(what, out byClass);
+		if (target == null)
+		{
+			return;
+		}
+		Collider2D collider = target.GetComponent<Collider2D>();
+		if (collider != null && !collider.enabled)
+		{
+			output.WriteLine(PathOf(target.transform) + " takes no touch now");
+			return;
+		}
+		bool handled = false;
+		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+		{
+			foreach (string message in new[] { "OnMouseUp", "OnClick" })
+			{
+				MethodInfo m = mb.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				if (m != null)
+				{
+					handled = true;
+					mb.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+					break;
+				}
+			}
+			if (handled)
+			{
+				break;
+			}
+		}
+		if (!handled)
+		{
+			output.WriteLine(PathOf(target.transform) + " does not answer a touch");
+			return;
+		}
+		Engine.Step();
+	}
+
+	#endregion
+
+	#region look
+
+	private void Look()
+	{
+		ViewManager views = ViewManager.instance;
+		if (views != null)
+		{
+			output.WriteLine("View: " + views.curView);
+			foreach (View v in views.views.Where(v => v != null && v.gameObject.activeInHierarchy))
+			{
+				Texts(v.gameObject);
+			}
+		}
+		DialogManager dialogs = DialogManager.instance;
+		if (dialogs != null)
+		{
+			foreach (BaseDialog d in dialogs.dialogs.Where(d => d != null && d.gameObject.activeInHierarchy))
+			{
+				output.WriteLine("Dialog: " + d.dialogID + " (" + d.GetType().Name + ")");
+				Texts(d.gameObject);
+			}
+		}
+		if (GUIManager.instance != null && GUIManager.instance.LoadingIndicator != null && GUIManager.instance.LoadingIndicator.activeInHierarchy)
+		{
+			output.WriteLine("Loading indicator: " + GUIManager.instance.LoadingIndicator.GetComponent<Text>().text);
+		}
+		if (Engine.ActiveScene == "Play" && TileManager.instance != null)
+		{
+			Level();
+		}
+	}
+
+	private void Texts(GameObject root)
+	{
+		foreach (Transform t in root.GetComponentsInChildren<Transform>())
+		{
+			string text = null;
+			Text uText = t.GetComponent<Text>();
+			UILabel label = t.GetComponent<UILabel>();
+			InputField field = t.GetComponent<InputField>();
+			UIInput input = t.GetComponent<UIInput>();
+			if (uText != null && uText.enabled)
+			{
+				text = uText.text;
+			}
+			else if (label != null && label.enabled)
+			{
+				text = label.text;
+			}
+			else if (field != null)
+			{
+				text = field.text;
+			}
+			else if (input != null)
+			{
+				text = input.value;
+			}
+			if (!string.IsNullOrEmpty(text))
+			{
+				output.WriteLine("  " + PathOf(t).Substring(PathOf(root.transform).Length - root.name.Length) + ": " + text.Replace("\n", " / "));
+			}
+		}
+	}
+
+	private static string Letter(CiviType type)
+	{
+		return type == CiviType.None ? "." : type.ToString().Substring(0, 1);
+	}
+
+	private void Level()
+	{
+		TileManager tiles = TileManager.instance;
+		DataManager data = DataManager.instance;
+		GameManager game = GameManager.instance;
+		output.WriteLine("Level: " + (game != null ? game.levelText.text : "") + "   mode " + data.curMechanic
+			+ "   score " + data.score + "   stars " + data.storyLevelStarNum + "   state " + (game != null ? game.gameState.ToString() : ""));
+		if (tiles.resulltData == null || tiles.resulltData.Count == 0)
+		{
+			return;
+		}
+		int size = tiles.resulltData.Max(r => Math.Max(r.location.x, r.location.y)) + 1;
+		output.WriteLine("Board (cell \"Location: x:y\"; region number, then the candy placed or '.'; * locked; + helper):");
+		for (int y = size - 1; y >= 0; y--)
+		{
+			StringBuilder row = new StringBuilder("  y=" + y + " ");
+			for (int x = 0; x < size; x++)
+			{
+				ResultTile cell = tiles.GetResultTileByLocation(x, y);
+				if (cell == null)
+				{
+					row.Append("     ");
+					continue;
+				}
+				string candy = cell.isFill && cell.civiComplete != null ? Letter(cell.civiComplete.foodType) : ".";
+				row.Append(" " + cell.uniqueID + candy + (cell.isLock ? "*" : " ") + (cell.tileReference ? "+" : " "));
+			}
+			output.WriteLine(row.ToString());
+		}
+		output.WriteLine("  candies: J Japan, P Persian, M Mayan, E Egyptian, R Roman, C China");
+		foreach (Support s in tiles.listSupport.Where(s => s != null))
+		{
+			output.WriteLine("  helper " + s.type + " (" + s.name + ") at " + s.location.x + "," + s.location.y);
+		}
+		foreach (Obstacle o in tiles.listObstacle.Where(o => o != null))
+		{
+			output.WriteLine("  helper " + o.type + " (" + o.name + ") at " + o.location.x + "," + o.location.y);
+		}
+		ControlBarManager bar = ControlBarManager.instance;
+		if (bar != null)
+		{
+			string items = string.Join(" ", bar.GetComponentsInChildren<CharacterControl>().Select(c => c.name));
+			output.WriteLine("Candy bar: " + items + "   chosen: " + tiles.curCiviTypeChoose);
+		}
+	}
+
+	#endregion
+}

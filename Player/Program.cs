@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start. Does the host's part that Unity did: registers the two scenes and the prefabs,
+/// sets the game going on the engine stand-in from the "Home" scene, then reads commands.
+/// Options:
+///   --prefs DIR      where PlayerPrefs is kept (default ~/.candy-sudoku); a new folder starts fresh
+///   --view NAME      the view shown first (a ViewIndex; default the game's own)
+///   --scene NAME     the scene to start in: Home (default) or TestGenerateSudoku
+///   --server URL     the address that stands in for the game's web services (default: offline)
+///   --facebook FILE  the sign-in stand-in's settings (default facebook.json beside the program)
+///   --log FILE       the debug log (default player.log in the prefs folder)
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".candy-sudoku");
+		string view = null, scene = "Home", server = null, facebook = null, log = null;
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			switch (args[i])
+			{
+			case "--prefs": prefs = args[i + 1]; break;
+			case "--view": view = args[i + 1]; break;
+			case "--scene": scene = args[i + 1]; break;
+			case "--server": server = args[i + 1]; break;
+			case "--facebook": facebook = args[i + 1]; break;
+			case "--log": log = args[i + 1]; break;
+			default:
+				Console.Error.WriteLine("unknown option " + args[i]);
+				return 2;
+			}
+		}
+		Directory.CreateDirectory(prefs);
+		StreamWriter logWriter = new StreamWriter(log ?? Path.Combine(prefs, "player.log"), false);
+		Debug.Sink = logWriter;
+		Start(prefs, view, scene, server, facebook);
+		Console.WriteLine("Started in " + scene + ". Commands: look, press <object> <Method> [text], tap <object>, wait <seconds>, quit.");
+		new Commands(Console.Out).Run(Console.In);
+		PlayerPrefs.Save();
+		logWriter.Close();
+		return 0;
+	}
+
+	/// <summary>
+	/// Sets the game going: the settings, the scenes and prefabs, then the first scene and one
+	/// second of frames.
+	/// </summary>
+	public static void Start(string prefsFolder, string firstView, string scene, string server, string facebookSettings)
+	{
+		PlayerPrefs.Folder = prefsFolder;
+		Application.persistentDataPath = prefsFolder;
+		Host.Setup(server, facebookSettings);
+		if (firstView != null)
+		{
+			ViewManager.defaultView = (ViewIndex)Enum.Parse(typeof(ViewIndex), firstView);
+		}
+		Engine.LoadSceneNow(scene);
+		Engine.Run(1f);
+	}
+}
