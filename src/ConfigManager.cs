@@ -20,6 +20,15 @@ public class ConfigManager
 	public static ConfigEpisode configEpisode;
 	public static ConfigLocalization configLocalization;
 
+	/// <summary>
+	/// The tables load on the first use of any of them: LocalizationManager reads texts from the
+	/// first screen on, before HomeView.WalkedIn would call Init.
+	/// </summary>
+	static ConfigManager()
+	{
+		Singleton<ConfigManager>.instance.Init();
+	}
+
 	public void Init()
 	{
 		configMap = new ConfigMap();
