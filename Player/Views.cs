@@ -106,8 +106,8 @@ public static partial class Interface
 		h.btnRanking = fold[4];
 		h.bgSettings = At(Make.Go("bgSettings", t, false), -120, -320);
 		h.bgSettings.Add<UISprite>(s => s.spriteName = "bg_settings");
-		h.btnSound = Movable(NguiButton(t, "btnSound", "sound_on", -300, -320, false), new Vector3(-180, -320)).gameObject;
-		h.btnMusic = Movable(NguiButton(t, "btnMusic", "music_on", -300, -320, false), new Vector3(-60, -320)).gameObject;
+		h.btnSound = Movable(NguiButton(t, "btnSound", "sound_on", -300, -320), new Vector3(-180, -320)).gameObject;
+		h.btnMusic = Movable(NguiButton(t, "btnMusic", "music_on", -300, -320), new Vector3(-60, -320)).gameObject;
 		return h;
 	}
 
