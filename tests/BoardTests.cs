@@ -7,7 +7,7 @@ using Xunit;
 public class BoardTests
 {
 	/// <summary>Every row, column and region of the solution holds 1..N once.</summary>
-	public static void AssertSolved(int size, System.Func<int, int, int> value, System.Func<int, int, int> region)
+	internal static void AssertSolved(int size, System.Func<int, int, int> value, System.Func<int, int, int> region)
 	{
 		List<int> all = Enumerable.Range(1, size).ToList();
 		for (int i = 0; i < size; i++)
