@@ -272,7 +272,7 @@ namespace UnityEngine
 			if (!sceneBuilders.TryGetValue (name, out builder))
 				throw new ArgumentException ("Scene '" + name + "' is not registered.");
 			foreach (GameObject go in objects.ToArray ())
-				if (!go.destroyed && go.scene != PersistentScene && go.transform.parent == null)
+				if (!go.destroyed && !go.isAsset && go.scene != PersistentScene && go.transform.parent == null)
 					DestroyNow (go);
 			ActiveScene = name;
 			BeginLoad ();
