@@ -57,10 +57,10 @@ public static class PlayScene
 		ui.Add<Canvas>(c => c.worldCamera = Camera.main);
 		((RectTransform)ui.transform).sizeDelta = new Vector2(720, 1280);
 		Transform stars = Place(Make.Ui("Stars", ui.transform), 220, 590).transform;
-		for (int i = 1; i <= 6; i++)
+		for (int i = 0; i < 6; i++)
 		{
 			// Children 3 to 5 mark the lost stars.
-			Place(Make.Image(stars, (i <= 3 ? "Star" : "LostStar") + (i - 1) % 3).gameObject, ((i - 1) % 3 - 1) * 60, 0).SetActive(i <= 3);
+			Place(Make.Image(stars, (i < 3 ? "Star" : "LostStar") + (i % 3 + 1)).gameObject, (i % 3 - 1) * 60, 0).SetActive(i < 3);
 		}
 		GameObject talk = Place(Make.Ui("TalkBubble", ui.transform, false), 150, 430);
 		Make.Text(talk.transform, "Text");
