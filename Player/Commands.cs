@@ -135,6 +135,19 @@ public class Commands
 	private GameObject Resolve(string what, out Component byClass)
 	{
 		byClass = null;
+		int at = what.IndexOf('@');
+		if (at > 0)
+		{
+			// One of several helpers of a class, named by the cell it stands on: MagicBubble@2,3.
+			string[] xy = what.Substring(at + 1).Split(',');
+			Tile tile = UnityEngine.Object.FindObjectsOfType<Tile>().FirstOrDefault(t => t.GetType().Name == what.Substring(0, at)
+				&& xy.Length == 2 && t.location.x.ToString() == xy[0] && t.location.y.ToString() == xy[1]);
+			if (tile == null)
+			{
+				output.WriteLine("no active " + what.Substring(0, at) + " at " + what.Substring(at + 1));
+			}
+			return tile != null ? tile.gameObject : null;
+		}
 		List<Component> components = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
 			.Where(c => c.GetType().Name == what).Cast<Component>().ToList();
 		List<GameObject> found = components.Select(c => c.gameObject).Distinct().ToList();
@@ -289,6 +302,30 @@ public class Commands
 		{
 			Level();
 		}
+		TestGenerateSudoku test = UnityEngine.Object.FindObjectOfType<TestGenerateSudoku>();
+		if (test != null && test.sudoku != null)
+		{
+			TestBoard(test);
+		}
+	}
+
+	/// <summary>The test scene's grid: the labels named "x:y" under its first child, with the region of each cell.</summary>
+	private void TestBoard(TestGenerateSudoku test)
+	{
+		List<Location>[] regions = { test.uniqueRule1, test.uniqueRule2, test.uniqueRule3, test.uniqueRule4, test.uniqueRule5, test.uniqueRule6 };
+		int size = test.sudoku.result.Count;
+		output.WriteLine("Generated board (region number, then the value on label \"x:y\"):");
+		for (int y = size - 1; y >= 0; y--)
+		{
+			StringBuilder row = new StringBuilder("  y=" + y + " ");
+			for (int x = 0; x < size; x++)
+			{
+				Transform label = test.transform.GetChild(0).Find(x + ":" + y);
+				int region = Array.FindIndex(regions, r => r.Contains(new Location { x = x, y = y })) + 1;
+				row.Append(" " + region + (label != null ? label.GetComponent<UILabel>().text : "?"));
+			}
+			output.WriteLine(row.ToString());
+		}
 	}
 
 	private void Texts(GameObject root)
@@ -358,13 +395,18 @@ public class Commands
 			output.WriteLine(row.ToString());
 		}
 		output.WriteLine("  candies: J Japan, P Persian, M Mayan, E Egyptian, R Roman, C China");
-		foreach (Support s in tiles.listSupport.Where(s => s != null))
+		foreach (Tile t in UnityEngine.Object.FindObjectsOfType<Tile>().Where(t => t is Support || t is Obstacle))
 		{
-			output.WriteLine("  helper " + s.type + " (" + s.name + ") at " + s.location.x + "," + s.location.y);
+			bool beside = game != null && t.transform.parent == game.transform;
+			output.WriteLine("  helper " + t.name.Replace("(Clone)", "") + (beside ? " beside the board" : " at " + t.location.x + "," + t.location.y) + Helper(t));
 		}
-		foreach (Obstacle o in tiles.listObstacle.Where(o => o != null))
+		if (game != null && game.talkMesgBubble.activeInHierarchy)
 		{
-			output.WriteLine("  helper " + o.type + " (" + o.name + ") at " + o.location.x + "," + o.location.y);
+			output.WriteLine("Message: " + game.talkMesgBubble.transform.GetChild(0).GetComponent<Text>().text);
+		}
+		foreach (GameObject effect in ActiveObjects().Where(go => go.transform.parent == null && (go.name.StartsWith("text_") || go.name.StartsWith("treasure-found"))))
+		{
+			output.WriteLine("Effect: " + effect.name.Replace("(Clone)", ""));
 		}
 		ControlBarManager bar = ControlBarManager.instance;
 		if (bar != null)
@@ -372,6 +414,50 @@ public class Commands
 			string items = string.Join(" ", bar.GetComponentsInChildren<CharacterControl>().Select(c => c.name));
 			output.WriteLine("Candy bar: " + items + "   chosen: " + tiles.curCiviTypeChoose);
 		}
+	}
+
+	/// <summary>What a helper shows: its candy icons, numbers and marks (sprites are named after their art).</summary>
+	private static string Helper(Tile t)
+	{
+		Func<SpriteRenderer, string> art = r => r != null && r.sprite != null && r.gameObject.activeInHierarchy && r.transform.lossyScale.x != 0 ? r.sprite.name.Replace("Icon", "").Replace("globe_distance_", "distance ").Replace("ice_step", "moves left ") : null;
+		List<string> shown = new List<string>();
+		if (t is IceSupport)
+		{
+			shown.Add(art(((IceSupport)t).numberSprite));
+		}
+		else if (t is MagicGlobe)
+		{
+			shown.Add(art(((MagicGlobe)t).tileTypeRenderer));
+			shown.Add(art(((MagicGlobe)t).distanceRenderer));
+		}
+		else if (t is MagicBubble)
+		{
+			shown.Add(art(((MagicBubble)t).tileTypeRenderer));
+		}
+		else if (t is SweetToothSupport)
+		{
+			shown.Add(art(((SweetToothSupport)t).candyBubble.GetComponent<TackeBubble>().tileTypeRenderer));
+		}
+		else if (t is PirateWitch)
+		{
+			foreach (Transform slot in ((PirateWitch)t).hintBubble)
+			{
+				string a = art(slot.GetComponent<SpriteRenderer>());
+				Location l = slot.GetComponent<Tile>().location;
+				shown.Add(a == null ? null : l.x + "," + l.y + "=" + a);
+			}
+		}
+		else if (t is SlotWheel)
+		{
+			SlotWheel w = (SlotWheel)t;
+			for (int i = 0; i < w.slotCandies.childCount; i++)
+			{
+				string a = art(w.slotCandies.GetChild(i).GetComponent<SpriteRenderer>());
+				shown.Add(a == null ? null : a + (w.correctMarks.GetChild(i).gameObject.activeSelf ? " (found)" : ""));
+			}
+		}
+		shown.RemoveAll(x => x == null);
+		return shown.Count == 0 ? "" : ": " + string.Join(" ", shown);
 	}
 
 	#endregion

@@ -153,7 +153,7 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
  
     public void RunAlgorimth()
     {
-        if (currentRule == null)
+        if (currentRule == null || currentRule.Count != ROW_NUM)
             InitGeneratorAlgorithm();
 
         // The start cell is chosen here, on the main thread, before the worker starts.
