@@ -225,10 +225,15 @@ public class ConfigView : View
                 mapTmp.LoadFromString(content);
                 mapTmp.EndLoadAppend();
                 int level = int.Parse(levelInput.value);
+                // The edited level replaces the stored record of its id, or is added; every record
+                // is then written back with all its columns.
+                mapTmp.records.RemoveAll(rec => rec.id == level);
+                mapTmp.records.Add(new ConfigMapRecord { id = level, size = size + "," + size, scale = 1, move = int.Parse(moveInput.value), move3Star = int.Parse(move3StarInput.value), move2Star = int.Parse(move2StarInput.value), configStringResult = JigsawToConfigFormat() });
                 StringBuilder sbTmp = new StringBuilder();
                 sbTmp.AppendLine("id\tsize\tscale\tmove\tmove3Star\tmove2Star\tconfigStringResult");
                 foreach (var rec in mapTmp.records)
                 {
+                    sbTmp.AppendLine(string.Join("\t", new object[] { rec.id, rec.size, rec.scale, rec.move, rec.move3Star, rec.move2Star, rec.configStringResult, rec.nextSize, rec.hintNum, rec.classicMode }));
                 }
                 File.WriteAllText(Path.Combine(Application.streamingAssetsPath, path + ".txt"), sbTmp.ToString());
                 PlayerPrefs.SetString(path, sbTmp.ToString());
