@@ -228,7 +228,7 @@ public class ConfigView : View
                 // The edited level replaces the stored record of its id, or is added; every record
                 // is then written back with all its columns.
                 mapTmp.records.RemoveAll(rec => rec.id == level);
-                mapTmp.records.Add(new ConfigMapRecord { id = level, size = size + "," + size, scale = 1, move = int.Parse(moveInput.value), move3Star = int.Parse(move3StarInput.value), move2Star = int.Parse(move2StarInput.value), configStringResult = JigsawToConfigFormat() });
+                mapTmp.records.Add(new ConfigMapRecord { id = level, size = size.ToString(), scale = 1, move = int.Parse(moveInput.value), move3Star = int.Parse(move3StarInput.value), move2Star = int.Parse(move2StarInput.value), configStringResult = JigsawToConfigFormat() });
                 StringBuilder sbTmp = new StringBuilder();
                 sbTmp.AppendLine("id\tsize\tscale\tmove\tmove3Star\tmove2Star\tconfigStringResult");
                 foreach (var rec in mapTmp.records)
