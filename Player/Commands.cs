@@ -218,7 +218,9 @@ public class Commands
 				return;
 			}
 		}
-		output.WriteLine(PathOf(target.transform) + " has no public " + methodName + (text != null ? " taking a value" : "()"));
+		IEnumerable<string> handlers = candidates.SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			.Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length <= 1 && !m.IsSpecialName).Select(m => m.Name).Distinct();
+		output.WriteLine(PathOf(target.transform) + " has no public " + methodName + (text != null ? " taking a value" : "()") + "; it has: " + string.Join(", ", handlers));
 	}
 
 	private static object Convert(string text, Type type)
@@ -330,13 +332,19 @@ public class Commands
 
 	private void Texts(GameObject root)
 	{
+		int cut = PathOf(root.transform).Length - root.name.Length;
 		foreach (Transform t in root.GetComponentsInChildren<Transform>())
 		{
+			if (Enumerable.Range(0, 3).Any(up => Up(t, up) != null && Up(t, up).GetComponent<MapLevelItem>() != null))
+			{
+				continue;
+			}
 			string text = null;
 			Text uText = t.GetComponent<Text>();
 			UILabel label = t.GetComponent<UILabel>();
 			InputField field = t.GetComponent<InputField>();
 			UIInput input = t.GetComponent<UIInput>();
+			UIButton button = t.GetComponent<UIButton>();
 			if (uText != null && uText.enabled)
 			{
 				text = uText.text;
@@ -353,11 +361,32 @@ public class Commands
 			{
 				text = input.value;
 			}
+			else if (button != null && !string.IsNullOrEmpty(button.normalSprite))
+			{
+				text = "[" + button.normalSprite + "]";
+			}
 			if (!string.IsNullOrEmpty(text))
 			{
-				output.WriteLine("  " + PathOf(t).Substring(PathOf(root.transform).Length - root.name.Length) + ": " + text.Replace("\n", " / "));
+				output.WriteLine("  " + PathOf(t).Substring(cut) + ": " + text.Replace("\n", " / "));
+			}
+			LevelPage page = t.GetComponent<LevelPage>();
+			if (page != null)
+			{
+				// One line a page: each level with its stars, or locked.
+				output.WriteLine("  " + PathOf(t).Substring(cut) + ": " + string.Join("  ", t.GetComponentsInChildren<MapLevelItem>().Select(item =>
+					item.level + (item.GetComponent<Image>().sprite == item.inactiveLevelSprite ? " locked" : " " + new[] { item.star1, item.star2, item.star3 }.Count(i => i.sprite == item.activeStarSpite) + "*"))));
 			}
 		}
+	}
+
+
+	private static Transform Up(Transform t, int steps)
+	{
+		for (int i = 0; i < steps && t != null; i++)
+		{
+			t = t.parent;
+		}
+		return t;
 	}
 
 	private static string Letter(CiviType type)

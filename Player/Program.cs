@@ -54,11 +54,21 @@ public static class Program
 		PlayerPrefs.Folder = prefsFolder;
 		Application.persistentDataPath = prefsFolder;
 		Host.Setup(server, facebookSettings);
-		if (firstView != null)
-		{
-			ViewManager.defaultView = (ViewIndex)Enum.Parse(typeof(ViewIndex), firstView);
-		}
+		ViewIndex view = firstView == null ? ViewIndex.HomeView : (ViewIndex)Enum.Parse(typeof(ViewIndex), firstView);
+		bool inLevel = Array.IndexOf(LevelViews, view) >= 0;
+		ViewManager.defaultView = inLevel ? ViewIndex.HomeView : view;
 		Engine.LoadSceneNow(scene);
 		Engine.Run(1f);
+		if (inLevel)
+		{
+			// These views belong to a level: the level is started as the Classic pack's button starts it.
+			DataManager.instance.LoadPlayLevelOfMechanic(GameMechanic.Classic);
+			Engine.Run(2f);
+			ViewManager.SwitchView(view);
+			Engine.Run(1f);
+		}
 	}
+
+	/// <summary>The views that are shown over a level (they read its GameManager).</summary>
+	public static readonly ViewIndex[] LevelViews = { ViewIndex.PauseView, ViewIndex.GameOver, ViewIndex.OutOfStarView, ViewIndex.VictoryView };
 }

@@ -172,7 +172,7 @@ public class UserManager : SingletonMono<UserManager>
 
 	public void LoginFacebook()
 	{
-		if (ServiceUtils.CheckInternetConnection())
+		if (ServiceUtils.CheckInternetConnection(false))
 		{
 			SingletonMono<GUIManager>.instance.ShowLoadingIndicator(true);
 			SoomlaProfile.Login(Provider.FACEBOOK, string.Empty, null);
