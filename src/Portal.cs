@@ -155,14 +155,13 @@ public class Portal : Support
     }
 
     /// <summary>
-    /// civiTypeResult is compared as an int with 0 to boardSize-1, so only that many type values
-    /// are tried. If none has two tiles, the last list tried is returned, and Setup checks its
-    /// count.
+    /// Tries the candy types 1 to boardSize in random order. If none has two tiles, the last list
+    /// tried is returned, and Setup checks its count.
     /// </summary>
     public List<ResultTile> ChooseResultTilePortal(List<ResultTile> listResultTileEmpty)
     {
         List<int> shuffleList = new List<int>();
-        for (int i = 0; i < DataManager.instance.currentBoardSize; i++)
+        for (int i = 1; i <= DataManager.instance.currentBoardSize; i++)
         {
             shuffleList.Add(i);
         }
