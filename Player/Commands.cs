@@ -365,6 +365,10 @@ public class Commands
 			{
 				text = "[" + button.normalSprite + "]";
 			}
+			else if (t.GetComponent<Image>() != null && t.GetComponent<Image>().sprite != null)
+			{
+				text = "[" + t.GetComponent<Image>().sprite.name + "]";
+			}
 			if (!string.IsNullOrEmpty(text))
 			{
 				output.WriteLine("  " + PathOf(t).Substring(cut) + ": " + text.Replace("\n", " / "));

@@ -15,6 +15,9 @@ public class Session
 	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null)
 	{
 		Engine.Reset();
+		Debug.Sink = TextWriter.Null;
+		// A new process would load the config tables afresh.
+		Singleton<ConfigManager>.instance.Init();
 		prefs = prefsFolder ?? Path.Combine(Path.GetTempPath(), "candy-test-" + Guid.NewGuid().ToString("N"));
 		Program.Start(prefs, view, scene, server, facebook);
 		commands = new Commands(output);
