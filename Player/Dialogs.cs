@@ -15,10 +15,10 @@ public static partial class Interface
 		manager.dialogs = new List<BaseDialog>
 		{
 			BasicOK(m, DialogIndex.BaseOK), BasicOK(m, DialogIndex.ShopDialog), TutorialOK(m),
-			Confirm(m, DialogIndex.Confirmation, "OK"), Confirm(m, DialogIndex.RateUsDialog, "Rate"), Confirm(m, DialogIndex.RemoveAdSuggestionDialog, "OK"),
+			Confirm<ConfirmationKDialog>(m, DialogIndex.Confirmation, "OK"), Confirm<ConfirmationKDialog>(m, DialogIndex.RateUsDialog, "Rate"), Confirm<ConfirmationKDialog>(m, DialogIndex.RemoveAdSuggestionDialog, "OK"),
 			BasicTutorial(m), TutorialFinish(m), Portal(m, DialogIndex.PortalTutorialDialog), Portal(m, DialogIndex.IceCubeTutorialDialog),
 			Portal(m, DialogIndex.MagicGlobeTutorialDialog), Portal(m, DialogIndex.BubbleWizardTutorialDialog), SweetTooth(m), PirateWitch(m),
-			SlotWheel(m), Login(m), MoreStars(m)
+			SlotWheel(m), Confirm<LoginFacebookDialog>(m, DialogIndex.LoginFacebookDialog, ""), MoreStars(m)
 		};
 	}
 
@@ -46,21 +46,12 @@ public static partial class Interface
 	}
 
 	/// <summary>okLabel is the OK button's own label, kept when the caller gives none.</summary>
-	private static BaseDialog Confirm(Transform m, DialogIndex id, string okLabel)
+	private static BaseDialog Confirm<T>(Transform m, DialogIndex id, string okLabel) where T : ConfirmationKDialog
 	{
 		Transform ui;
-		ConfirmationKDialog d = Dialog<ConfirmationKDialog>(m, id, "NewUIDialog", out ui);
+		T d = Dialog<T>(m, id, "NewUIDialog", out ui);
 		d.message = Make.Text(ui, "message");
 		d.okButtonText = Make.Text(Btn(ui, "btnOK").transform, "label", okLabel);
-		return d;
-	}
-
-	private static BaseDialog Login(Transform m)
-	{
-		Transform ui;
-		LoginFacebookDialog d = Dialog<LoginFacebookDialog>(m, DialogIndex.LoginFacebookDialog, "NewUIDialog", out ui);
-		d.message = Make.Text(ui, "message");
-		d.actionTitle = Make.Text(Btn(ui, "btnAction").transform, "actionTitle");
 		return d;
 	}
 
