@@ -2,24 +2,25 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Opens and closes the dialogs, which are children of this object and survive scene loads. A
-/// dialog opened while another is open goes on top of it; Hide closes the top one at once, so a
-/// caller may Show another dialog right after it.
+/// Opens and closes the dialogs, which are children of this object and survive scene loads. Each
+/// opening is a fresh copy of the dialog as built, as a prefab instance is, so nothing of an
+/// earlier opening (a tutorial's step) stays. A dialog opened while another is open goes on top
+/// of it; Hide closes the top one at once, so a caller may Show another dialog right after it.
 /// </summary>
 public class DialogManager : SingletonMono<DialogManager>
 {
 	public List<BaseDialog> dialogs;
 
 	private List<BaseDialog> openDialogs = new List<BaseDialog> ();
-	private Dictionary<BaseDialog, Vector3> restingPositions = new Dictionary<BaseDialog, Vector3> ();
+	private List<BaseDialog> prefabs;
 
 	void Awake ()
 	{
 		DontDestroyOnLoad (gameObject);
 		foreach (BaseDialog dialog in dialogs) {
-			restingPositions [dialog] = dialog.transform.localPosition;
 			dialog.gameObject.SetActive (false);
 		}
+		prefabs = new List<BaseDialog> (dialogs);
 	}
 
 	/// <summary>
@@ -29,12 +30,17 @@ public class DialogManager : SingletonMono<DialogManager>
 	public static void Show (DialogIndex index, DialogParams dialogParams)
 	{
 		DialogManager manager = instance;
-		BaseDialog dialog = manager.dialogs.Find (d => d.dialogID == index);
+		int i = manager.dialogs.FindIndex (d => d.dialogID == index);
+		BaseDialog dialog = manager.dialogs [i];
+		if (!manager.openDialogs.Remove (dialog)) {
+			dialog = manager.dialogs [i] = Instantiate (manager.prefabs [i]);
+			dialog.name = manager.prefabs [i].name;
+			dialog.transform.SetParent (manager.transform, false);
+		}
 		dialog.gameObject.SetActive (true);
-		manager.openDialogs.Remove (dialog);
 		manager.openDialogs.Add (dialog);
 		dialog.transform.SetAsLastSibling ();
-		dialog.transform.localPosition = manager.restingPositions [dialog];
+		dialog.transform.localPosition = manager.prefabs [i].transform.localPosition;
 		dialog.Setup (dialogParams);
 		dialog.WalkedIn ();
 	}
@@ -66,13 +72,14 @@ public class DialogManager : SingletonMono<DialogManager>
 
 	/// <summary>
 	/// WalkedOut undoes what Setup did (most dialogs resume the game there); the dialog is then
-	/// deactivated and its textures unloaded.
+	/// destroyed and its textures unloaded.
 	/// </summary>
 	void Close (BaseDialog dialog)
 	{
 		openDialogs.Remove (dialog);
 		dialog.WalkedOut ();
 		dialog.gameObject.SetActive (false);
+		Destroy (dialog.gameObject);
 		if (dialog.texturesUnloadWhenDestroy != null) {
 			foreach (Texture2D texture in dialog.texturesUnloadWhenDestroy) {
 				Resources.UnloadAsset (texture);
