@@ -98,6 +98,7 @@ public class MapLevelItem : MonoBehaviour
                  SingletonMono<DataManager>.instance.curLevelRecord = ConfigManager.configMap.GetConfigBoardRecordByID(level);
                  SingletonMono<DataManager>.instance.curLevelMechanicRecord = ConfigManager.configMechanic.GetConfigMechanicByID(level);
                  SingletonMono<DataManager>.instance.curLevelChoose = level;
+                 SingletonMono<DataManager>.instance.gameplayLevelCount = level;
                  
                 // On the first play the tutorial dialog is shown in place of loading the level.
                 if(SingletonMono<DataManager>.instance.FirstTimePlayGame)
