@@ -1,0 +1,209 @@
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Playing a level, driven as Player drives it: the packs' buttons, taps on the candy bar and
+/// the board, the views' and dialogs' buttons. The right candy is read from the board's solution.</summary>
+public class LevelTests
+{
+	/// <summary>That pack's next level, started from the packs; the levels before it are won through
+	/// DataManager, and the pack is unlocked as a grant would.</summary>
+	internal static Session Start(GameMechanic pack, int level, string server = null)
+	{
+		Session game = new Session(server: server).Dismiss();
+		game.Do("press HomeView OnPlayButtonClick", "wait 1");
+		DataManager.instance.SaveUnlockStatusOfMechanic(pack, true);
+		for (int l = 1; l < level; l++)
+		{
+			DataManager.instance.SaveStoryLevel(pack, l, 3);
+		}
+		game.Do("press pack_" + pack + " OnClickMe", "wait 3");
+		return game;
+	}
+
+	static string Place(Session game, ResultTile cell, CiviType candy)
+	{
+		return game.Do("tap " + candy + "Item", "tap \"" + cell.name + "\"");
+	}
+
+	static ResultTile[] Open()
+	{
+		return TileManager.instance.resulltData.Where(r => !r.isFillOrLock && r.GetComponent<BoxCollider2D>().enabled).ToArray();
+	}
+
+	/// <summary>A candy that is wrong on that cell.</summary>
+	static CiviType Wrong(ResultTile cell)
+	{
+		return cell.civiTypeResult == CiviType.Japan ? CiviType.Persian : CiviType.Japan;
+	}
+
+	/// <summary>Plays the right candies, the helpers' cells first, until the level ends; gives all
+	/// that look printed meanwhile.</summary>
+	static string PlayToEnd(Session game)
+	{
+		StringBuilder seen = new StringBuilder();
+		MagicBubble tapped = null;
+		for (int i = 0; i < 200 && GameManager.instance.gameState != GameState.GameOver; i++)
+		{
+			ResultTile cell = Open().OrderBy(r => r.tileReference == null).FirstOrDefault();
+			MagicBubble bubble = Object.FindObjectsOfType<MagicBubble>().FirstOrDefault(b => b.rightValue && b != tapped);
+			if (cell != null)
+			{
+				Place(game, cell, cell.civiTypeResult);
+			}
+			else if (bubble != null)
+			{
+				game.Do("tap MagicBubble@" + bubble.location.x + "," + bubble.location.y);
+				tapped = bubble;
+			}
+			seen.Append(game.Do("wait 0.5", "look"));
+		}
+		for (int i = 0; i < 10; i++)
+		{
+			seen.Append(game.Do("wait 0.5", "look"));
+		}
+		return seen.ToString();
+	}
+
+	[Fact]
+	public void ALevelStartsWithItsBoardAndPreparesTheNextRule()
+	{
+		Session game = Start(GameMechanic.Classic, 6);
+		string look = game.Do("look");
+		Assert.Contains("Level: " + LocalizationManager.StringForKey("Stage") + " 6   mode Classic   score 0   stars 3   state Playing", look);
+		Assert.Contains("Candy bar: JapanItem PersianItem MayanItem EgyptianItem   chosen: None", look);
+		Assert.Contains("y=3", look);
+		Assert.DoesNotContain("y=4", look);
+		BoardTests.AssertSolved(4, (x, y) => (int)TileManager.instance.GetResultTileByLocation(x, y).civiTypeResult,
+			(x, y) => TileManager.instance.GetResultTileByLocation(x, y).uniqueID);
+		Assert.Equal(DataManager.instance.currentLevelHintNum, TileManager.instance.resulltData.Count(r => r.isFill));
+		Assert.Equal(DataManager.instance.DefaultRule, PlayerPrefs.GetString("Classic_storyLevelRule6"));
+		for (int i = 0; i < 60 && !PlayerPrefs.HasKey("Classic_storyLevelRule7"); i++)
+		{
+			game.Do("wait 2");
+		}
+		Assert.Equal(4, PlayerPrefs.GetString("Classic_storyLevelRule7").Split('|').Length);
+	}
+
+	[Fact]
+	public void RightCandiesScoreAndReachTheExperienceBarAWrongOneCostsAStar()
+	{
+		Session game = Start(GameMechanic.Classic, 6);
+		// A cell whose row, column and region each keep another empty cell: placing it completes nothing.
+		System.Func<ResultTile, ResultTile, bool>[] groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
+		ResultTile lone = Open().First(c => groups.All(same => Open().Any(o => o != c && same(o, c))));
+		Place(game, lone, lone.civiTypeResult);
+		Assert.Contains("score 10   stars 3", game.Do("wait 1", "look"));
+		Assert.Equal("10", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
+
+		ResultTile cell = Open().First();
+		string wrong = Place(game, cell, Wrong(cell)) + game.Do("look");
+		Assert.Contains("Dialog: TutorialOK", wrong);
+		Assert.Contains(LocalizationManager.StringForKey("No repeating candy on any column, row or close group."), wrong);
+		Assert.Contains("stars 2", wrong);
+		Assert.False(cell.isFill);
+		Assert.True(GameManager.instance.starControl.GetChild(5).gameObject.activeSelf);
+		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
+		Assert.Equal(GameState.Playing, GameManager.instance.gameState);
+	}
+
+	static void LoseAllStars(Session game, bool markers)
+	{
+		for (int lost = 1; lost <= 3; lost++)
+		{
+			ResultTile cell = Open().First();
+			Place(game, cell, Wrong(cell));
+			Assert.True(!markers || lost == Enumerable.Range(3, 3).Count(i => GameManager.instance.starControl.GetChild(i).gameObject.activeSelf));
+			game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
+		}
+	}
+
+	[Fact]
+	public void LosingEndsInOutOfStarsWhereReplayStartsAfreshAndHomeLeadsToThePacks()
+	{
+		Session game = Start(GameMechanic.Classic, 2);
+		LoseAllStars(game, true);
+		string over = game.Do("wait 3", "look");
+		Assert.Contains("View: OutOfStarView", over);
+		Assert.Contains(LocalizationManager.StringForKey("You have lost all 3 stars"), over);
+		Assert.Contains("state GameOver", over);
+
+		GameManager before = GameManager.instance;
+		string again = game.Do("press OutOfStarView OnButtonReplay", "wait 3", "look");
+		Assert.NotSame(before, GameManager.instance);
+		Assert.Contains(LocalizationManager.StringForKey("Stage") + " 2   mode Classic   score 0   stars 3   state Playing", again);
+		Assert.True(DataManager.instance.retryLevel);
+
+		LoseAllStars(game, false);
+		Assert.Contains("View: LevelPackageView", game.Do("wait 2", "press OutOfStarView OnButtonHome", "wait 3", "look"));
+		Assert.Equal("Home", Engine.ActiveScene);
+		Assert.Equal(0, DataManager.instance.GetStarStoryLevel(GameMechanic.Classic, 2));
+	}
+
+	[Fact]
+	public void WinningSavesTheResultUnlocksTheNextLevelAndNextPlaysIt()
+	{
+		Session game = Start(GameMechanic.Classic, 1);
+		ResultTile cell = Open().First();
+		Place(game, cell, Wrong(cell));
+		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
+		string won = PlayToEnd(game);
+		Assert.Contains("View: VictoryView", won);
+		int score = DataManager.instance.score;
+		Assert.Contains("VictoryView/Content/UnityNewUI/score: " + score, won);
+		Assert.Equal(2, ((VictoryView)ViewManager.instance.views[1]).stars.Count(s => s.activeSelf));
+		Assert.Equal(2, DataManager.instance.GetStarStoryLevel(GameMechanic.Classic, 1));
+		Assert.Equal(score, DataManager.instance.GetStoryLevelBestScore(GameMechanic.Classic, 1));
+		Assert.Equal(0, DataManager.instance.GetStarStoryLevel(GameMechanic.Classic, 2));
+		Assert.Equal(2, DataManager.instance.PlayedLevelNumberOfMechanic(GameMechanic.Classic));
+
+		Assert.Contains(LocalizationManager.StringForKey("Stage") + " 2   mode Classic   score 0   stars 3", game.Do("press VictoryView OnNextButtonClick", "wait 3", "look"));
+		PlayToEnd(game);
+		string packs = game.Do("press VictoryView OnHomeButtonClick", "wait 3", "look");
+		Assert.Contains("View: LevelPackageView", packs);
+		Assert.Contains("txtAllStars: 5", packs);
+	}
+
+	[Theory]
+	[InlineData(GameMechanic.Classic, 4, "IceCubeTutorialDialog", "text_frezze-candy-reveal")]
+	[InlineData(GameMechanic.Classic, 10, "PortalTutorialDialog", "text_portal-cleared")]
+	[InlineData(GameMechanic.Classic, 22, "MagicGlobeTutorialDialog", "text_magic-globe-cleared")]
+	[InlineData(GameMechanic.Classic, 37, null, "text_portal-cleared")]
+	[InlineData(GameMechanic.SweetTooth, 1, "SweetToothTutorialDialog", "text_pet-fed")]
+	[InlineData(GameMechanic.MagicBubble, 1, "BubbleWizardTutorialDialog", "text_bubble-cleared")]
+	[InlineData(GameMechanic.PirateWitch, 1, "PirateWitchTutorialDialog", "treasure-found")]
+	[InlineData(GameMechanic.SlotWheel, 1, "SlotWheelTutorialDialog", "text_candy-found")]
+	public void EachModesHelpersDoTheirPartAndTheLevelIsStillWon(GameMechanic pack, int level, string tutorial, string effect)
+	{
+		Session game = Start(pack, level);
+		string start = game.Do("look");
+		Assert.Equal(tutorial != null, start.Contains("Dialog: " + tutorial));
+		while (DialogManager.instance.isHaveDialog())
+		{
+			game.Do("press " + tutorial + " OnClickNextBtn", "wait 1");
+		}
+		Assert.Contains("  helper ", game.Do("look"));
+		MagicGlobe globe = Object.FindObjectOfType<MagicGlobe>();
+		if (globe != null)
+		{
+			Assert.Contains("Message: " + LocalizationManager.StringForKey("You need to clear the globe first."), game.Do("tap MagicGlobe@" + globe.location.x + "," + globe.location.y, "look"));
+		}
+		string played = PlayToEnd(game);
+		Assert.Contains("Effect: " + effect, played);
+		Assert.Contains("View: VictoryView", played);
+		Assert.Equal(3, DataManager.instance.GetStarStoryLevel(pack, level));
+	}
+
+	[Fact]
+	public void AWrongBubbleLosesEveryStar()
+	{
+		Session game = Start(GameMechanic.MagicBubble, 2);
+		game.Do("wait 1");
+		MagicBubble decoy = Object.FindObjectsOfType<MagicBubble>().First(b => !b.rightValue);
+		string lost = game.Do("tap MagicBubble@" + decoy.location.x + "," + decoy.location.y, "wait 1", "look", "wait 3", "look");
+		Assert.Contains("stars 0", lost);
+		Assert.Contains("Effect: text_wrong-bubble", lost);
+		Assert.Contains("View: OutOfStarView", lost);
+	}
+}
