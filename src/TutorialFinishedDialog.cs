@@ -23,6 +23,7 @@ public class TutorialFinishedDialog : BaseDialog {
         SingletonMono<DataManager>.instance.curLevelRecord = ConfigManager.configMap.GetConfigBoardRecordByID(1);
         SingletonMono<DataManager>.instance.curLevelMechanicRecord = ConfigManager.configMechanic.GetConfigMechanicByID(1);
         SingletonMono<DataManager>.instance.curLevelChoose = 1;
+        SingletonMono<DataManager>.instance.gameplayLevelCount = 1;
 
         ViewManager.SwitchView(ViewIndex.EmptyView, () =>
         {
