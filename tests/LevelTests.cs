@@ -206,4 +206,136 @@ public class LevelTests
 		Assert.Contains("Effect: text_wrong-bubble", lost);
 		Assert.Contains("View: OutOfStarView", lost);
 	}
+
+	[Fact]
+	public void TutorialsTeachBeforePlayAndARewatchFromTheMenuStartsAtTheFirstStep()
+	{
+		Session game = new Session().Dismiss();
+		game.Do("press HomeView OnPlayButtonClick", "wait 1");
+		for (int l = 1; l < 4; l++)
+		{
+			DataManager.instance.SaveStoryLevel(GameMechanic.Classic, l, 3);
+		}
+		Assert.Contains("Dialog: BasicTutorial", game.Do("press level4 OnClickMe", "wait 1", "look"));
+		string ice = game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 3", "look");
+		Assert.Contains("Level: " + LocalizationManager.StringForKey("Stage") + " 4", ice);
+		Assert.Contains("Dialog: IceCubeTutorialDialog", ice);
+		Assert.False(GameManager.instance.menuControl.gameObject.activeSelf);
+		game.Do("press IceCubeTutorialDialog OnClickNextBtn", "wait 1");
+		Assert.True(GameManager.instance.menuControl.gameObject.activeSelf);
+		Assert.Equal(GameState.Playing, GameManager.instance.gameState);
+
+		string again = game.Do("press InGameMenuManager OnTutorialButtonClick", "wait 1", "look");
+		Assert.Contains("BasicTutorial/NewUIBasicTutorialDialog/message: " + LocalizationManager.StringForKey("Unique candies each row. No repeating candy on any row."), again);
+		Assert.False(GameManager.instance.menuControl.gameObject.activeSelf);
+		game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 1");
+		Assert.False(DialogManager.instance.isHaveDialog());
+		Assert.True(GameManager.instance.menuControl.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheTutorialBoardOnlyWarnsAndEndsInTheFinishedDialog()
+	{
+		Session game = new Session().Dismiss();
+		// No screen sets the Tutorial mechanic; the test sets it, with a record of a 3x3 board, as a
+		// scene's inspector value would.
+		DataManager.instance.curMechanic = GameMechanic.Tutorial;
+		DataManager.instance.curLevelRecord = new ConfigMapRecord { size = "3,3" };
+		TransitionManager.Instance.LoadScene("Play");
+		string start = game.Do("wait 3", "look");
+		Assert.Contains("Level: Tutorial   mode Tutorial", start);
+		Assert.Contains(LocalizationManager.StringForKey("Easy, right? Let’s see if you can do that again!"), start);
+		game.Do("press BaseOK OnButtonOK", "wait 1");
+
+		ResultTile cell = Open().First();
+		string wrong = Place(game, cell, Wrong(cell)) + game.Do("look");
+		Assert.Contains("Dialog: TutorialOK", wrong);
+		Assert.Contains("stars 3", wrong);
+		Assert.Contains("chosen: " + Wrong(cell), wrong);
+		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
+		foreach (ResultTile open in Open())
+		{
+			Place(game, open, open.civiTypeResult);
+		}
+		string done = game.Do("wait 5", "look");
+		Assert.Contains("Dialog: TutorialFinish", done);
+		Assert.Contains(LocalizationManager.StringForKey("Congratulation, you have finished tutorial!"), done);
+
+		string level = game.Do("press TutorialFinishedDialog OnClickHomeBtn", "wait 3", "look");
+		Assert.Contains("Level: " + LocalizationManager.StringForKey("Stage") + " 1   mode Classic   score 0   stars 3   state Playing", level);
+	}
+
+	[Fact]
+	public void TheTutorialViewsHintStaysUntilTheFirstRightCandy()
+	{
+		Session game = Start(GameMechanic.Classic, 2);
+		// Nothing in the code switches to TutorialView; it is shown over the level as a scene would.
+		ViewManager.SwitchView(ViewIndex.TutorialView);
+		string hint = game.Do("wait 1", "press TutorialView OnPlayButtonClick", "wait 1", "look");
+		Assert.Contains("Message: " + LocalizationManager.StringForKey(TutorialConst.BASIC_TUTORIAL_SPEECH_1), hint);
+		Assert.True(TutorialManager.instance.tutorialHint.activeSelf);
+		Assert.False(DataManager.instance.FirstTimePlayGame);
+		ResultTile cell = Open().First();
+		Place(game, cell, Wrong(cell));
+		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
+		Assert.True(TutorialManager.instance.IsTutorialMode);
+		Place(game, cell, cell.civiTypeResult);
+		Assert.False(TutorialManager.instance.IsTutorialMode);
+		Assert.False(TutorialManager.instance.tutorialHint.activeSelf);
+	}
+
+	[Fact]
+	public void TheInLevelMenuTogglesTheSoundOffersTheTournamentAndLeadsBackToThePacks()
+	{
+		Session game = Start(GameMechanic.Classic, 1);
+		game.Do("press InGameMenuManager OnButtonSound");
+		Assert.Equal(1f, PlayerPrefs.GetFloat("FxVolume", 1f));
+		// The buttons take a press once they have slid out of their container.
+		game.Do("press SoundButton ShowObject", "press MusicButton ShowObject", "wait 1", "press InGameMenuManager OnButtonSound", "press InGameMenuManager OnButtonMusic");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("FxVolume", 1f));
+		Assert.Equal(0f, AudioManager.instance.bgmIngame.volume);
+		Assert.Equal("music_off", GameObject.Find("MusicButton").GetComponent<UnityEngine.UI.Button>().image.sprite.name);
+
+		string login = game.Do("press InGameMenuManager OnTournamentButtonClick", "wait 1", "look");
+		Assert.Contains("Dialog: LoginFacebookDialog", login);
+		Assert.Contains(LocalizationManager.StringForKey("Login Facebook to enter Tournament"), login);
+		game.Do("press LoginFacebookDialog OnCloseClick", "wait 1");
+
+		Assert.Contains("View: LevelPackageView", game.Do("press InGameMenuManager OnBackButtonClick", "wait 3", "look"));
+		Assert.Equal("Home", Engine.ActiveScene);
+	}
+
+	[Fact]
+	public void Level79AsksForARatingAndLevel7InvitesALoggedInPlayersFriends()
+	{
+		Session game = Start(GameMechanic.Classic, 79);
+		string rate = game.Do("look");
+		Assert.Contains("Dialog: RateUsDialog", rate);
+		Assert.Contains(LocalizationManager.StringForKey("Rate us on Appstore?"), rate);
+		System.IO.StringWriter urls = new System.IO.StringWriter();
+		Application.UrlSink = urls;
+		game.Do("press RateUsDialog OnOKClick");
+		Assert.Contains("OpenURL: https://itunes.apple.com/", urls.ToString());
+
+		GameServers.GameServer server = new GameServers.GameServer();
+		server.Start(0);
+		try
+		{
+			game = new Session(server: server.Address).Dismiss();
+			game.Do("press HomeView OnFacebookButtonClick", "wait 3");
+			Assert.True(UserManager.instance.UserLoggedin);
+			game.Dismiss().Do("press HomeView OnPlayButtonClick", "wait 1");
+			for (int l = 1; l < 7; l++)
+			{
+				DataManager.instance.SaveStoryLevel(GameMechanic.Classic, l, 3);
+			}
+			string invite = game.Do("press pack_Classic OnClickMe", "wait 3", "look");
+			Assert.Contains("View: InviteFriendView", invite);
+			Assert.Contains("if_name: Alex Demo", invite);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
 }
