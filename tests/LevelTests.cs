@@ -338,4 +338,78 @@ public class LevelTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void ATapPlacesOnlyAChosenCandyOnAnOpenCell()
+	{
+		Session game = Start(GameMechanic.Classic, 2);
+		ResultTile cell = Open().First();
+		ResultTile filled = TileManager.instance.resulltData.First(r => r.isFill);
+		game.Do("tap \"" + cell.name + "\"");
+		Place(game, filled, filled.civiTypeResult == CiviType.Japan ? CiviType.Persian : CiviType.Japan);
+		Assert.False(cell.isFill);
+		Assert.Equal(CiviType.None, TileManager.instance.curCiviTypeChoose);
+		Assert.Equal(0, DataManager.instance.mechanicMove);
+		Assert.Contains("score 0   stars 3", game.Do("look"));
+
+		int waiting = TileManager.instance.listFoodNotCorrect.Count;
+		Place(game, cell, cell.civiTypeResult);
+		Assert.True(cell.isFill);
+		Assert.Equal(cell.civiTypeResult, cell.civiComplete.foodType);
+		Assert.Equal(waiting - 1, TileManager.instance.listFoodNotCorrect.Count);
+		Assert.Equal(1, DataManager.instance.mechanicMove);
+	}
+
+	static readonly System.Func<ResultTile, ResultTile, bool>[] Groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
+
+	/// <summary>Group 0, 1, 2: a column, row or region filled up to the cell; 3: the whole board.</summary>
+	[Theory]
+	[InlineData(0, 1)]
+	[InlineData(1, 1)]
+	[InlineData(2, 1)]
+	[InlineData(3, 3)]
+	public void TheCellJustFilledScoresAComboForEachGroupItCompletes(int group, int combos)
+	{
+		Session game = Start(GameMechanic.Classic, 6);
+		System.Func<ResultTile, ResultTile, bool> same = group < 3 ? Groups[group] : (a, b) => true;
+		ResultTile last = Open().First(c => group == 3 || Groups.Where((g, i) => i != group).All(g => Open().Any(o => g(o, c) && !same(o, c))));
+		foreach (ResultTile other in Open().Where(o => o != last && same(o, last)))
+		{
+			other.ShowResult();
+		}
+		last.ShowResult();
+		Assert.Equal(combos, TileManager.instance.CheckForCompleteRule(last.location));
+		game.Do("wait 3");
+		Assert.Equal(combos * 200, DataManager.instance.score);
+	}
+
+	[Fact]
+	public void ScoresFollowTheBoardSizeAndTheMovesTaken()
+	{
+		World.Fresh();
+		DataManager data = World.Add<DataManager>();
+		TileManager tiles = World.Add<TileManager>();
+		int[][] helperScores = { new[] { 300, 300, 200, 100, 100 }, new[] { 600, 600, 500, 400, 300 }, new[] { 400, 1200, 1000, 800, 600, 400 }, new[] { 800, 2400, 2000, 1600, 1200, 800 } };
+		for (int size = 3; size <= 6; size++)
+		{
+			data.curLevelRecord = new ConfigMapRecord { size = size + "," + size };
+			int[] expected = helperScores[size - 3];
+			Assert.Equal(expected, Enumerable.Range(0, expected.Length).Select(move => tiles.CheckScoreForMechanic(move).score));
+			Assert.Equal(CandyTextEffect.Genius, tiles.CheckScoreForMechanic(1).textEffect);
+			Assert.False(tiles.CheckScoreForMechanic(expected.Length - 1).isEarlyGuess);
+			Assert.Equal((size - 2) * 100, typeof(TileManager).GetMethod("ComboScoreBaseOnLevel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tiles, new object[] { 1, 1 }));
+		}
+	}
+
+	[Fact]
+	public void APortalCanTakeTheLastCandyType()
+	{
+		World.Fresh();
+		World.Add<DataManager>().curLevelRecord = new ConfigMapRecord { size = "4,4" };
+		System.Collections.Generic.List<ResultTile> open = new[] { CiviType.Japan, CiviType.Persian, CiviType.Mayan, CiviType.Egyptian, CiviType.Egyptian }
+			.Select(type => { ResultTile cell = World.Add<ResultTile>(); cell.civiTypeResult = type; return cell; }).ToList();
+		System.Collections.Generic.List<ResultTile> pair = World.Add<Portal>().ChooseResultTilePortal(open);
+		Assert.Equal(2, pair.Count);
+		Assert.All(pair, cell => Assert.Equal(CiviType.Egyptian, cell.civiTypeResult));
+	}
 }
