@@ -51,7 +51,7 @@ public class Commands
 				output.WriteLine("usage: press <object> <Method> [text]");
 				break;
 			}
-			Press(words[1], words[2], words.Count > 3 ? string.Join(" ", words.Skip(3)) : null);
+			Press(words[1], words[2], words.Count > 3 ? Rest(line, 3) : null);
 			break;
 		case "tap":
 			if (words.Count < 2)
@@ -83,6 +83,29 @@ public class Commands
 			output.WriteLine("! script error: " + e.GetType().Name + ": " + e.Message + " (see the log)");
 		}
 		output.Flush();
+	}
+
+	/// <summary>
+	/// The line after its first n words as typed, so that a text may hold quotes (a page's JSON);
+	/// quotes around the whole text are dropped.
+	/// </summary>
+	private static string Rest(string line, int n)
+	{
+		line = line.Trim();
+		int i = 0;
+		for (int w = 0; w < n; w++)
+		{
+			for (bool quoted = false; i < line.Length && (quoted || !char.IsWhiteSpace(line[i])); i++)
+			{
+				quoted ^= line[i] == '"';
+			}
+			while (i < line.Length && char.IsWhiteSpace(line[i]))
+			{
+				i++;
+			}
+		}
+		string rest = line.Substring(i);
+		return rest.Length > 1 && rest[0] == '"' && rest.IndexOf('"', 1) == rest.Length - 1 ? rest.Substring(1, rest.Length - 2) : rest;
 	}
 
 	private static List<string> Split(string line)
@@ -229,6 +252,11 @@ public class Commands
 		{
 			return Enum.Parse(type, text);
 		}
+		if (type == typeof(Vector2))
+		{
+			string[] xy = text.Split(',');
+			return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+		}
 		return type == typeof(string) ? text : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
@@ -345,6 +373,7 @@ public class Commands
 			InputField field = t.GetComponent<InputField>();
 			UIInput input = t.GetComponent<UIInput>();
 			UIButton button = t.GetComponent<UIButton>();
+			Image image = t.GetComponent<Image>();
 			if (uText != null && uText.enabled)
 			{
 				text = uText.text;
@@ -364,6 +393,11 @@ public class Commands
 			else if (button != null && !string.IsNullOrEmpty(button.normalSprite))
 			{
 				text = "[" + button.normalSprite + "]";
+			}
+			else if (image != null && image.enabled && image.sprite != null)
+			{
+				// A picture that the code set (a cup, a mark, an avatar): its name.
+				text = "<" + image.sprite.name + ">";
 			}
 			if (!string.IsNullOrEmpty(text))
 			{

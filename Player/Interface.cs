@@ -68,7 +68,7 @@ public static partial class Interface
 		Row("victory_ranking_row", "vic_avatar", "vic_avatar_border", "vic_score").Add<VictoryRankingDataListener>();
 
 		GameObject friend = Row("invite_friend_row", "if_avatar", "if_avatarBorder", "if_name", "if_checked");
-		Make.Image(friend.transform.Find("if_checked"), "checkmark");
+		Make.Image(friend.transform.Find("if_checked"), "checkmark").sprite = Art("Invite/checkmark");
 		friend.Add<InviteFriendDataListener>();
 
 		GameObject language = Row("language_row", "countryFlag", "languageName");

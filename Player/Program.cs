@@ -11,6 +11,9 @@ using UnityEngine;
 ///   --scene NAME     the scene to start in: Home (default) or TestGenerateSudoku
 ///   --server URL     the address that stands in for the game's web services (default: offline)
 ///   --facebook FILE  the sign-in stand-in's settings (default facebook.json beside the program)
+///   --config NAMES   ConfigDataManager's inspector switches to turn on, by field name, comma-joined
+///                    (getConfigVersion, getEpisodeConfig, updateEpisodeConfig, updateAdsConfig,
+///                    generateRankingInfo); all are off by default
 ///   --log FILE       the debug log (default player.log in the prefs folder)
 /// </summary>
 public static class Program
@@ -18,7 +21,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".candy-sudoku");
-		string view = null, scene = "Home", server = null, facebook = null, log = null;
+		string view = null, scene = "Home", server = null, facebook = null, log = null, config = null;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
@@ -29,6 +32,7 @@ public static class Program
 			case "--server": server = args[i + 1]; break;
 			case "--facebook": facebook = args[i + 1]; break;
 			case "--log": log = args[i + 1]; break;
+			case "--config": config = args[i + 1]; break;
 			default:
 				Console.Error.WriteLine("unknown option " + args[i]);
 				return 2;
@@ -37,7 +41,7 @@ public static class Program
 		Directory.CreateDirectory(prefs);
 		StreamWriter logWriter = new StreamWriter(log ?? Path.Combine(prefs, "player.log"), false);
 		Debug.Sink = logWriter;
-		Start(prefs, view, scene, server, facebook);
+		Start(prefs, view, scene, server, facebook, config);
 		Console.WriteLine("Started in " + scene + ". Commands: look, press <object> <Method> [text], tap <object>, wait <seconds>, quit.");
 		new Commands(Console.Out).Run(Console.In);
 		PlayerPrefs.Save();
@@ -46,10 +50,11 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Sets the game going: the settings, the scenes and prefabs, then the first scene and one
-	/// second of frames.
+	/// Sets the game going: the settings, the scenes and prefabs, then the first scene (with the
+	/// ConfigDataManager switches named in configFlags turned on before it starts) and one second
+	/// of frames.
 	/// </summary>
-	public static void Start(string prefsFolder, string firstView, string scene, string server, string facebookSettings)
+	public static void Start(string prefsFolder, string firstView, string scene, string server, string facebookSettings, string configFlags = null)
 	{
 		PlayerPrefs.Folder = prefsFolder;
 		Application.persistentDataPath = prefsFolder;
@@ -58,6 +63,10 @@ public static class Program
 		bool inLevel = Array.IndexOf(LevelViews, view) >= 0;
 		ViewManager.defaultView = inLevel ? ViewIndex.HomeView : view;
 		Engine.LoadSceneNow(scene);
+		foreach (string flag in (configFlags ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			typeof(ConfigDataManager).GetField(flag.Trim()).SetValue(ConfigDataManager.instance, true);
+		}
 		Engine.Run(1f);
 		if (inLevel)
 		{

@@ -217,7 +217,7 @@ public static partial class Interface
 		InviteFriendView v = View<InviteFriendView>(m);
 		Transform panel = Panel(v);
 		v.btnSelectAll = Make.Image(panel, "btnSelectAll");
-		Make.Ui("checkmark", v.btnSelectAll.transform, false).Add<Image>();
+		Make.Ui("checkmark", v.btnSelectAll.transform, false).Add<Image>().sprite = Art("Invite/checkmark");
 		Transform grid;
 		GameObject scroll = Scroll(panel, "ScrollView", out grid);
 		v.scrollView = scroll.Add<InviteFriendScrollView>(x =>

@@ -64,11 +64,12 @@ public class InviteFriendScrollView : MonoBehaviour {
         activeList.Clear();
         currentPage = 0;
         NoItemMessage.SetActive(false);
-        // Destroy is deferred until the end of the frame, so the child count stays steady during
-        // this loop.
-        for (int i = 0; i < grid.transform.childCount; i++)
+        // Destroy is deferred until the end of the frame, so the rows leave the grid at once: the
+        // load that follows selects only its own rows.
+        for (int i = grid.transform.childCount - 1; i >= 0; i--)
         {
             GameObject po = grid.transform.GetChild(i).gameObject;
+            po.transform.parent = null;
             Destroy(po);
         }
     }

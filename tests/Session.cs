@@ -12,11 +12,11 @@ public class Session
 	private readonly Commands commands;
 	public readonly string prefs;
 
-	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null)
+	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null, string config = null)
 	{
 		Engine.Reset();
 		prefs = prefsFolder ?? Path.Combine(Path.GetTempPath(), "candy-test-" + Guid.NewGuid().ToString("N"));
-		Program.Start(prefs, view, scene, server, facebook);
+		Program.Start(prefs, view, scene, server, facebook, config);
 		commands = new Commands(output);
 	}
 
