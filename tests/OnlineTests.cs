@@ -20,6 +20,7 @@ public class OnlineTests : IDisposable
 	/// <summary>The methods the server was asked, in order.</summary>
 	private readonly List<string> calls = new List<string>();
 	private readonly string facebook = Path.Combine(Path.GetTempPath(), "candy-fb-" + Guid.NewGuid().ToString("N") + ".json");
+	private readonly string defaultFacebook = FB.SettingsFile;
 	private bool stopped;
 
 	public OnlineTests()
@@ -42,7 +43,9 @@ public class OnlineTests : IDisposable
 		{
 			server.Stop();
 		}
-		// The tables are static: the shipped ones come back for the tests that follow.
+		// The sign-in and the tables are static: the defaults come back for the tests that follow.
+		FB.LogOut();
+		FB.SettingsFile = defaultFacebook;
 		PlayerPrefs.Folder = null;
 		Singleton<ConfigManager>.instance.Init();
 	}
