@@ -12,14 +12,17 @@ public class Session
 	private readonly Commands commands;
 	public readonly string prefs;
 
-	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null)
+	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null, string config = null)
 	{
 		Engine.Reset();
-		Debug.Sink = TextWriter.Null;
+		if (Debug.Sink == Console.Error)
+		{
+			Debug.Sink = TextWriter.Null;
+		}
 		// A new process would load the config tables afresh.
 		Singleton<ConfigManager>.instance.Init();
 		prefs = prefsFolder ?? Path.Combine(Path.GetTempPath(), "candy-test-" + Guid.NewGuid().ToString("N"));
-		Program.Start(prefs, view, scene, server, facebook);
+		Program.Start(prefs, view, scene, server, facebook, config);
 		commands = new Commands(output);
 	}
 
