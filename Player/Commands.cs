@@ -300,6 +300,14 @@ public class Commands
 		{
 			output.WriteLine("Loading indicator: " + GUIManager.instance.LoadingIndicator.GetComponent<Text>().text);
 		}
+		if (GeneralAdsManager.instance != null)
+		{
+			GoogleMobileAds.Api.BannerView banner = (GoogleMobileAds.Api.BannerView)typeof(EAdManager).GetField("bannerView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GeneralAdsManager.instance);
+			if (banner != null && banner.Visible)
+			{
+				output.WriteLine("Ad banner: on screen");
+			}
+		}
 		if (Engine.ActiveScene == "Play" && TileManager.instance != null)
 		{
 			Level();
