@@ -271,7 +271,7 @@ public class MoneyTests
 			Assert.False(GeneralAdsManager.instance.CanShowAds());
 			s.Do("wait 1");
 			Assert.True(GeneralAdsManager.instance.CanShowAds());
-			PlayClassicLevel(s, 1);
+			PlayClassicLevel(s, GameConfig.LEVEL_NOT_SHOW_ADS);
 			Assert.Equal(0, AdsClosedOnReplay(s));
 
 			DataManager.instance.RemoveAds = true;
