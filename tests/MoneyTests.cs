@@ -21,15 +21,9 @@ public class MoneyTests
 		File.WriteAllText(FacebookFile, "{\"profile\": {\"id\": \"300000000000001\", \"first_name\": \"Mo\", \"last_name\": \"Ney\"}, \"friends\": [], \"invitable_friends\": []}");
 	}
 
-	/// <summary>Player's start with a Facebook account of the test's own; the plug-ins' listeners of
-	/// earlier sessions (destroyed managers) and their sign-in are dropped, as in a new process.</summary>
+	/// <summary>Player's start with a Facebook account of the test's own.</summary>
 	private static Session Start(GameServer server, string prefs = null)
 	{
-		typeof(Facebook.Unity.FB).GetField("account", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		foreach (FieldInfo field in typeof(StoreEvents).GetFields().Concat(typeof(ProfileEvents).GetFields()))
-		{
-			field.SetValue(null, ((Delegate)field.GetValue(null)).GetInvocationList()[0]);
-		}
 		return new Session(server: server == null ? null : server.Address, facebook: FacebookFile, prefsFolder: prefs).Dismiss();
 	}
 

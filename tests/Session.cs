@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Soomla.Profile;
+using Soomla.Store;
 using UnityEngine;
 
 /// <summary>
@@ -15,6 +19,13 @@ public class Session
 	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null, string config = null)
 	{
 		Engine.Reset();
+		// As in a new process: the plug-ins' listeners of earlier sessions (destroyed managers) and
+		// their sign-in are dropped.
+		typeof(Facebook.Unity.FB).GetField("account", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (FieldInfo field in typeof(StoreEvents).GetFields().Concat(typeof(ProfileEvents).GetFields()))
+		{
+			field.SetValue(null, ((Delegate)field.GetValue(null)).GetInvocationList()[0]);
+		}
 		if (Debug.Sink == Console.Error)
 		{
 			Debug.Sink = TextWriter.Null;
