@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Soomla.Profile;
+using Soomla.Store;
 using UnityEngine;
 
 /// <summary>
@@ -12,14 +16,24 @@ public class Session
 	private readonly Commands commands;
 	public readonly string prefs;
 
-	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null)
+	public Session(string view = null, string scene = "Home", string server = null, string facebook = null, string prefsFolder = null, string config = null)
 	{
 		Engine.Reset();
-		Debug.Sink = TextWriter.Null;
+		// As in a new process: the plug-ins' listeners of earlier sessions (destroyed managers) and
+		// their sign-in are dropped.
+		typeof(Facebook.Unity.FB).GetField("account", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (FieldInfo field in typeof(StoreEvents).GetFields().Concat(typeof(ProfileEvents).GetFields()))
+		{
+			field.SetValue(null, ((Delegate)field.GetValue(null)).GetInvocationList()[0]);
+		}
+		if (Debug.Sink == Console.Error)
+		{
+			Debug.Sink = TextWriter.Null;
+		}
 		// A new process would load the config tables afresh.
 		Singleton<ConfigManager>.instance.Init();
 		prefs = prefsFolder ?? Path.Combine(Path.GetTempPath(), "candy-test-" + Guid.NewGuid().ToString("N"));
-		Program.Start(prefs, view, scene, server, facebook);
+		Program.Start(prefs, view, scene, server, facebook, config);
 		commands = new Commands(output);
 	}
 
