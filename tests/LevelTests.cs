@@ -9,9 +9,10 @@ public class LevelTests
 {
 	/// <summary>That pack's next level, started from the packs; the levels before it are won through
 	/// DataManager, and the pack is unlocked as a grant would.</summary>
-	internal static Session Start(GameMechanic pack, int level, string server = null)
+	internal static Session Start(GameMechanic pack, int level, System.Action before = null)
 	{
-		Session game = new Session(server: server).Dismiss();
+		Session game = new Session().Dismiss();
+		before?.Invoke();
 		game.Do("press HomeView OnPlayButtonClick", "wait 1");
 		DataManager.instance.SaveUnlockStatusOfMechanic(pack, true);
 		for (int l = 1; l < level; l++)
@@ -89,13 +90,15 @@ public class LevelTests
 	[Fact]
 	public void RightCandiesScoreAndReachTheExperienceBarAWrongOneCostsAStar()
 	{
-		Session game = Start(GameMechanic.Classic, 6);
+		Session game = Start(GameMechanic.Classic, 6, () => PlayerPrefs.SetString(ExperienceManager.EXPERIENCE_KEY, "995"));
 		// A cell whose row, column and region each keep another empty cell: placing it completes nothing.
 		System.Func<ResultTile, ResultTile, bool>[] groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
 		ResultTile lone = Open().First(c => groups.All(same => Open().Any(o => o != c && same(o, c))));
 		Place(game, lone, lone.civiTypeResult);
 		Assert.Contains("score 10   stars 3", game.Do("wait 1", "look"));
-		Assert.Equal("10", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
+		Assert.Equal("1005", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
+		Assert.Equal("1", ExperienceManager.instance.levelText.text);
+		Assert.Equal("Level Up!", ExperienceManager.instance.levelUpText.text);
 
 		ResultTile cell = Open().First();
 		string wrong = Place(game, cell, Wrong(cell)) + game.Do("look");
