@@ -33,6 +33,9 @@ public class LevelTests
 		return TileManager.instance.resulltData.Where(r => !r.isFillOrLock && r.GetComponent<BoxCollider2D>().enabled).ToArray();
 	}
 
+	/// <summary>Whether two cells share a column, a row, a region.</summary>
+	static readonly System.Func<ResultTile, ResultTile, bool>[] Groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
+
 	/// <summary>A candy that is wrong on that cell.</summary>
 	static CiviType Wrong(ResultTile cell)
 	{
@@ -92,8 +95,7 @@ public class LevelTests
 	{
 		Session game = Start(GameMechanic.Classic, 6, () => PlayerPrefs.SetString(ExperienceManager.EXPERIENCE_KEY, "995"));
 		// A cell whose row, column and region each keep another empty cell: placing it completes nothing.
-		System.Func<ResultTile, ResultTile, bool>[] groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
-		ResultTile lone = Open().First(c => groups.All(same => Open().Any(o => o != c && same(o, c))));
+		ResultTile lone = Open().First(c => Groups.All(same => Open().Any(o => o != c && same(o, c))));
 		Place(game, lone, lone.civiTypeResult);
 		Assert.Contains("score 10   stars 3", game.Do("wait 1", "look"));
 		Assert.Equal("1005", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
@@ -111,13 +113,13 @@ public class LevelTests
 		Assert.Equal(GameState.Playing, GameManager.instance.gameState);
 	}
 
-	static void LoseAllStars(Session game, bool markers)
+	static void LoseAllStars(Session game)
 	{
 		for (int lost = 1; lost <= 3; lost++)
 		{
 			ResultTile cell = Open().First();
 			Place(game, cell, Wrong(cell));
-			Assert.True(!markers || lost == Enumerable.Range(3, 3).Count(i => GameManager.instance.starControl.GetChild(i).gameObject.activeSelf));
+			Assert.Equal(lost, Enumerable.Range(3, 3).Count(i => GameManager.instance.starControl.GetChild(i).gameObject.activeSelf));
 			game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
 		}
 	}
@@ -126,7 +128,7 @@ public class LevelTests
 	public void LosingEndsInOutOfStarsWhereReplayStartsAfreshAndHomeLeadsToThePacks()
 	{
 		Session game = Start(GameMechanic.Classic, 2);
-		LoseAllStars(game, true);
+		LoseAllStars(game);
 		string over = game.Do("wait 3", "look");
 		Assert.Contains("View: OutOfStarView", over);
 		Assert.Contains(LocalizationManager.StringForKey("You have lost all 3 stars"), over);
@@ -138,7 +140,7 @@ public class LevelTests
 		Assert.Contains(LocalizationManager.StringForKey("Stage") + " 2   mode Classic   score 0   stars 3   state Playing", again);
 		Assert.True(DataManager.instance.retryLevel);
 
-		LoseAllStars(game, false);
+		LoseAllStars(game);
 		Assert.Contains("View: LevelPackageView", game.Do("wait 2", "press OutOfStarView OnButtonHome", "wait 3", "look"));
 		Assert.Equal("Home", Engine.ActiveScene);
 		Assert.Equal(0, DataManager.instance.GetStarStoryLevel(GameMechanic.Classic, 2));
@@ -240,8 +242,8 @@ public class LevelTests
 	public void TheTutorialBoardOnlyWarnsAndEndsInTheFinishedDialog()
 	{
 		Session game = new Session().Dismiss();
-		// No screen sets the Tutorial mechanic; the test sets it, with a record of a 3x3 board, as a
-		// scene's inspector value would.
+		// No screen of the game sets the Tutorial mechanic: the test sets it, with a level record of
+		// the 3x3 board that its fixed grid needs.
 		DataManager.instance.curMechanic = GameMechanic.Tutorial;
 		DataManager.instance.curLevelRecord = new ConfigMapRecord { size = "3,3" };
 		TransitionManager.Instance.LoadScene("Play");
@@ -362,8 +364,6 @@ public class LevelTests
 		Assert.Equal(waiting - 1, TileManager.instance.listFoodNotCorrect.Count);
 		Assert.Equal(1, DataManager.instance.mechanicMove);
 	}
-
-	static readonly System.Func<ResultTile, ResultTile, bool>[] Groups = { (a, b) => a.location.x == b.location.x, (a, b) => a.location.y == b.location.y, (a, b) => a.uniqueID == b.uniqueID };
 
 	/// <summary>Group 0, 1, 2: a column, row or region filled up to the cell; 3: the whole board.</summary>
 	[Theory]
