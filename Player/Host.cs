@@ -15,10 +15,7 @@ public static class Host
 		WWW.ServerAddress = server;
 		WWW.ServiceHosts.Clear();
 		WWW.ServiceHosts.AddRange(ServiceHosts);
-		if (facebookSettings != null)
-		{
-			Facebook.Unity.FB.SettingsFile = facebookSettings;
-		}
+		Facebook.Unity.FB.SettingsFile = facebookSettings ?? System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "facebook.json");
 		Engine.RegisterScene("Home", HomeScene.Build);
 		Engine.RegisterScene("Play", PlayScene.Build);
 		Engine.RegisterScene("TestGenerateSudoku", TestScene.Build);
