@@ -36,11 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag (string t)
-		{
-			return owner.tag == t;
-		}
-
 		public T GetComponent<T> ()
 		{
 			return owner.GetComponent<T> ();
@@ -91,10 +86,6 @@ namespace UnityEngine
 			owner.SendMessage (methodName, value, options);
 		}
 
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.BroadcastMessage (methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -117,9 +108,6 @@ namespace UnityEngine
 			isEnabled = value;
 		}
 
-		public bool isActiveAndEnabled {
-			get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -137,8 +125,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine> ();
 		[NonSerialized] internal readonly List<Engine.PendingInvoke> invokes = new List<Engine.PendingInvoke> ();
-
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -181,24 +167,9 @@ namespace UnityEngine
 			invokes.Add (new Engine.PendingInvoke { method = methodName, at = Time.time + time, repeat = -1 });
 		}
 
-		public void InvokeRepeating (string methodName, float time, float repeatRate)
-		{
-			invokes.Add (new Engine.PendingInvoke { method = methodName, at = Time.time + time, repeat = repeatRate });
-		}
-
-		public void CancelInvoke ()
-		{
-			invokes.Clear ();
-		}
-
 		public void CancelInvoke (string methodName)
 		{
 			invokes.RemoveAll (i => i.method == methodName);
-		}
-
-		public bool IsInvoking (string methodName)
-		{
-			return invokes.Exists (i => i.method == methodName);
 		}
 
 		public static void print (object message)

@@ -9,8 +9,6 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public Color backgroundColor = Color.black;
 
 		public float aspect {
 			get { return (float)Screen.width / Screen.height; }
@@ -39,17 +37,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay,
-		ScreenSpaceCamera,
-		WorldSpace
-	}
-
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera;
-		public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
 		public int sortingOrder;
 	}
 
@@ -72,7 +62,6 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
 		public bool ignoreListenerPause;
@@ -106,7 +95,6 @@ namespace UnityEngine
 	{
 		public static bool pause { get; set; }
 
-		public static float volume = 1f;
 	}
 
 	public sealed class Animator : Behaviour
@@ -125,11 +113,6 @@ namespace UnityEngine
 			integers [name] = value;
 		}
 
-		public int GetInteger (string name)
-		{
-			int v;
-			return integers.TryGetValue (name, out v) ? v : 0;
-		}
 	}
 
 	public class Collider2D : Behaviour
@@ -238,8 +221,5 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public float length {
-			get { return 1f; }
-		}
 	}
 }

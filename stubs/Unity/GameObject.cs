@@ -87,11 +87,6 @@ namespace UnityEngine
 				Engine.ActivationChanged (this, after);
 		}
 
-		public bool CompareTag (string t)
-		{
-			return tag == t;
-		}
-
 		public T AddComponent<T> () where T : Component
 		{
 			return (T)AddComponent (typeof(T));
@@ -182,14 +177,6 @@ namespace UnityEngine
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToArray ())
-				if (child.gameObject.activeInHierarchy)
-					child.gameObject.BroadcastMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
 		public static GameObject Find (string name)
 		{
 			if (name.Contains ("/")) {
@@ -219,18 +206,5 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag (string tag)
-		{
-			return FindGameObjectWithTag (tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag (string tag)
-		{
-			List<GameObject> list = new List<GameObject> ();
-			foreach (GameObject go in Engine.LiveObjects ())
-				if (go.tag == tag && go.activeInHierarchy)
-					list.Add (go);
-			return list.ToArray ();
-		}
 	}
 }

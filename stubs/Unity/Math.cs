@@ -20,10 +20,6 @@ namespace UnityEngine
 
 		public static Vector2 one { get { return new Vector2 (1, 1); } }
 
-		public static Vector2 up { get { return new Vector2 (0, 1); } }
-
-		public static Vector2 right { get { return new Vector2 (1, 0); } }
-
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
@@ -31,17 +27,6 @@ namespace UnityEngine
 		public static Vector2 Scale (Vector2 a, Vector2 b)
 		{
 			return new Vector2 (a.x * b.x, a.y * b.y);
-		}
-
-		public static float Distance (Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		public static Vector2 Lerp (Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return new Vector2 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
@@ -96,13 +81,7 @@ namespace UnityEngine
 
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 
-		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
-
-		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
-
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
 
@@ -135,15 +114,6 @@ namespace UnityEngine
 		public static Vector3 LerpUnclamped (Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-				return target;
-			return current + d / m * maxDistanceDelta;
 		}
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -195,7 +165,7 @@ namespace UnityEngine
 		// Unity applies z, then x, then y.
 		public static Quaternion Euler (float x, float y, float z)
 		{
-			return AngleAxis (y, Vector3.up) * AngleAxis (x, Vector3.right) * AngleAxis (z, Vector3.forward);
+			return AngleAxis (y, new Vector3 (0, 1, 0)) * AngleAxis (x, Vector3.right) * AngleAxis (z, Vector3.forward);
 		}
 
 		public static Quaternion AngleAxis (float angle, Vector3 axis)
@@ -231,27 +201,6 @@ namespace UnityEngine
 			if (d < 0)
 				d += 360;
 			return (float)d;
-		}
-
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if (dot < 0) {
-				b = new Quaternion (-b.x, -b.y, -b.z, -b.w);
-				dot = -dot;
-			}
-			float wa, wb;
-			if (dot > 0.9995f) {
-				wa = 1 - t;
-				wb = t;
-			} else {
-				double theta = Math.Acos (dot);
-				double sin = Math.Sin (theta);
-				wa = (float)(Math.Sin ((1 - t) * theta) / sin);
-				wb = (float)(Math.Sin (t * theta) / sin);
-			}
-			return new Quaternion (a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
 		}
 
 		public static Quaternion operator * (Quaternion a, Quaternion b)
@@ -303,8 +252,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color (1, 1, 1, 1); } }
 
-		public static Color black { get { return new Color (0, 0, 0, 1); } }
-
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
 
 		public static Color green { get { return new Color (0, 1, 0, 1); } }
@@ -316,8 +263,6 @@ namespace UnityEngine
 		public static Color cyan { get { return new Color (0, 1, 1, 1); } }
 
 		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f, 1); } }
-
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 
 		public static bool operator == (Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 
@@ -346,18 +291,12 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public bool Contains (Vector2 point)
-		{
-			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-		}
 	}
 
 	public struct Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs (float f) { return Math.Abs (f); }
 
@@ -375,21 +314,9 @@ namespace UnityEngine
 
 		public static int RoundToInt (float f) { return (int)Math.Round (f); }
 
-		public static float Floor (float f) { return (float)Math.Floor (f); }
-
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-
-		public static float Ceil (float f) { return (float)Math.Ceiling (f); }
-
 		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-
-		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
-
-		public static float Sin (float f) { return (float)Math.Sin (f); }
-
-		public static float Cos (float f) { return (float)Math.Cos (f); }
 
 		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 
@@ -401,27 +328,12 @@ namespace UnityEngine
 
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 
-		public static float MoveTowards (float current, float target, float maxDelta)
-		{
-			return Math.Abs (target - current) <= maxDelta ? target : current + Sign (target - current) * maxDelta;
-		}
-
-		public static bool Approximately (float a, float b)
-		{
-			return Math.Abs (b - a) < Math.Max (1E-06f * Math.Max (Math.Abs (a), Math.Abs (b)), 1.1920929E-07f * 8f);
-		}
 	}
 
 	public static class Random
 	{
 		private static System.Random generator = new System.Random ();
 		private static readonly object gate = new object ();
-
-		public static void InitState (int seed)
-		{
-			lock (gate)
-				generator = new System.Random (seed);
-		}
 
 		// The int form leaves out its maximum, as Unity's does.
 		public static int Range (int min, int max)
@@ -438,11 +350,5 @@ namespace UnityEngine
 				return min + (float)generator.NextDouble () * (max - min);
 		}
 
-		public static float value {
-			get {
-				lock (gate)
-					return (float)generator.NextDouble ();
-			}
-		}
 	}
 }

@@ -80,12 +80,6 @@ namespace UnityEngine
 				Engine.QueueDestroy (obj, t);
 		}
 
-		public static void DestroyImmediate (Object obj)
-		{
-			if (IsAlive (obj))
-				Engine.DestroyNow (obj);
-		}
-
 		public static void DontDestroyOnLoad (Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -275,9 +269,7 @@ namespace UnityEngine
 	{
 		None = 0,
 		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 52,
-		HideAndDontSave = 61
+		HideInInspector = 2
 	}
 
 	public class UnityException : Exception
@@ -314,14 +306,6 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage (AttributeTargets.Class)]
-	public sealed class RequireComponent : Attribute
-	{
-		public RequireComponent (Type type)
-		{
-		}
-	}
-
 	[AttributeUsage (AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public abstract class PropertyAttribute : Attribute
 	{
@@ -339,11 +323,4 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class TooltipAttribute : PropertyAttribute
-	{
-		public TooltipAttribute (string tooltip)
-		{
-		}
-	}
 }

@@ -22,19 +22,6 @@ namespace UnityEngine
 
 		public static float unscaledDeltaTime { get; private set; }
 
-		public static float realtimeSinceStartup {
-			get { return unscaledTime; }
-		}
-
-		public static float fixedDeltaTime {
-			get { return Engine.FrameTime; }
-			set { }
-		}
-
-		public static int frameCount {
-			get { return Engine.FrameCount; }
-		}
-
 		public static float timeScale {
 			get { return scale; }
 			set { scale = Math.Max (0f, value); }
@@ -102,18 +89,6 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork
 	}
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		WebGLPlayer = 17
-	}
-
 	public static class Application
 	{
 		private static string streamingAssets;
@@ -125,18 +100,6 @@ namespace UnityEngine
 		public static string productName = "Game";
 
 		public static int targetFrameRate { get; set; }
-
-		public static bool isEditor {
-			get { return false; }
-		}
-
-		public static RuntimePlatform platform {
-			get { return RuntimePlatform.LinuxPlayer; }
-		}
-
-		public static bool isPlaying {
-			get { return true; }
-		}
 
 		public static string loadedLevelName {
 			get { return Engine.ActiveScene; }
@@ -163,28 +126,12 @@ namespace UnityEngine
 			UrlSink.Flush ();
 		}
 
-		public static void Quit ()
-		{
-			PlayerPrefs.Save ();
-		}
-
-		public static event Action<string, string, LogType> logMessageReceived;
-	}
-
-	public enum LogType
-	{
-		Error,
-		Assert,
-		Warning,
-		Log,
-		Exception
 	}
 
 	public static class Screen
 	{
 		public static int width = 1080;
 		public static int height = 1920;
-		public static float dpi = 320;
 	}
 
 	public static class SystemInfo
@@ -213,10 +160,6 @@ namespace UnityEngine
 			return button == 0 && mouseUp;
 		}
 
-		public static bool GetMouseButton (int button)
-		{
-			return false;
-		}
 	}
 
 	public static class PlayerPrefs

@@ -53,18 +53,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? m_LocalScale : Vector3.Scale (parentTransform.lossyScale, m_LocalScale); }
 		}
 
-		public Vector3 right {
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-		}
-
 		public Vector3 TransformPoint (Vector3 p)
 		{
 			Vector3 local = localPosition + m_LocalRotation * Vector3.Scale (m_LocalScale, p);
@@ -76,11 +64,6 @@ namespace UnityEngine
 			Vector3 inParent = parentTransform == null ? p : parentTransform.InverseTransformPoint (p);
 			Vector3 v = Quaternion.Inverse (m_LocalRotation) * (inParent - localPosition);
 			return new Vector3 (Div (v.x, m_LocalScale.x), Div (v.y, m_LocalScale.y), Div (v.z, m_LocalScale.z));
-		}
-
-		public Vector3 TransformDirection (Vector3 d)
-		{
-			return rotation * d;
 		}
 
 		private static float Div (float a, float b)
@@ -150,11 +133,6 @@ namespace UnityEngine
 			return children [index];
 		}
 
-		public int GetSiblingIndex ()
-		{
-			return parentTransform == null ? 0 : parentTransform.children.IndexOf (this);
-		}
-
 		public void SetSiblingIndex (int index)
 		{
 			if (parentTransform == null)
@@ -196,30 +174,6 @@ namespace UnityEngine
 			return Find (n);
 		}
 
-		public bool IsChildOf (Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == p)
-					return true;
-			return false;
-		}
-
-		public void DetachChildren ()
-		{
-			foreach (Transform child in children.ToArray ())
-				child.SetParent (null, true);
-		}
-
-		public void Translate (Vector3 translation)
-		{
-			position = position + translation;
-		}
-
-		public void Rotate (Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler (eulers);
-		}
-
 		public IEnumerator GetEnumerator ()
 		{
 			return children.ToArray ().GetEnumerator ();
@@ -228,8 +182,6 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2 (0.5f, 0.5f);
 		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
 		private Vector2 m_SizeDelta = new Vector2 (100, 100);
 
