@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Facebook.Unity;
 using GameServers;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -20,7 +19,6 @@ public class OnlineTests : IDisposable
 	/// <summary>The methods the server was asked, in order.</summary>
 	private readonly List<string> calls = new List<string>();
 	private readonly string facebook = Path.Combine(Path.GetTempPath(), "candy-fb-" + Guid.NewGuid().ToString("N") + ".json");
-	private readonly string defaultFacebook = FB.SettingsFile;
 	private bool stopped;
 
 	public OnlineTests()
@@ -33,7 +31,6 @@ public class OnlineTests : IDisposable
 			}
 		};
 		server.Start(0);
-		FB.LogOut();
 		Settings(Me, "Robin", "Tester", 5);
 	}
 
@@ -43,9 +40,7 @@ public class OnlineTests : IDisposable
 		{
 			server.Stop();
 		}
-		// The sign-in and the tables are static: the defaults come back for the tests that follow.
-		FB.LogOut();
-		FB.SettingsFile = defaultFacebook;
+		// The tables are static: the shipped ones come back for the tests that follow.
 		PlayerPrefs.Folder = null;
 		Singleton<ConfigManager>.instance.Init();
 	}

@@ -21,7 +21,7 @@ public class Session
 		Engine.Reset();
 		// As in a new process: the plug-ins' listeners of earlier sessions (destroyed managers) and
 		// their sign-in are dropped.
-		typeof(Facebook.Unity.FB).GetField("account", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Facebook.Unity.FB.LogOut();
 		foreach (FieldInfo field in typeof(StoreEvents).GetFields().Concat(typeof(ProfileEvents).GetFields()))
 		{
 			field.SetValue(null, ((Delegate)field.GetValue(null)).GetInvocationList()[0]);
