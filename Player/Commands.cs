@@ -221,14 +221,23 @@ public class Commands
 		IEnumerable<Component> candidates = byClass != null ? new[] { byClass } : target.GetComponents<MonoBehaviour>().Cast<Component>();
 		foreach (Component c in candidates)
 		{
-			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(IsHandler))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (m.Name != methodName || ps.Length > 1 || (ps.Length == 1) != (text != null))
+				if (m.Name != methodName || (ps.Length == 1) != (text != null))
 				{
 					continue;
 				}
-				object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(text, ps[0].ParameterType) };
+				object[] args;
+				try
+				{
+					args = ps.Length == 0 ? new object[0] : new[] { Convert(text, ps[0].ParameterType) };
+				}
+				catch (Exception)
+				{
+					output.WriteLine("'" + text + "' is not a " + ps[0].ParameterType.Name + "; nothing was pressed");
+					return;
+				}
 				try
 				{
 					m.Invoke(c, args);
@@ -242,8 +251,25 @@ public class Commands
 			}
 		}
 		IEnumerable<string> handlers = candidates.SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-			.Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length <= 1 && !m.IsSpecialName).Select(m => m.Name).Distinct();
+			.Where(IsHandler).Select(m => m.Name).Distinct();
 		output.WriteLine(PathOf(target.transform) + " has no public " + methodName + (text != null ? " taking a value" : "()") + "; it has: " + string.Join(", ", handlers));
+	}
+
+	/// <summary>
+	/// What a control of the scene could call: a public void method of the component's own class (not
+	/// the engine's messaging, nor a property's accessor), with no parameter or one that typed text
+	/// gives: a string, a number, a bool, an enum or a Vector2.
+	/// </summary>
+	private static bool IsHandler(MethodInfo m)
+	{
+		ParameterInfo[] ps = m.GetParameters();
+		if (m.ReturnType != typeof(void) || m.IsSpecialName || m.DeclaringType.IsAssignableFrom(typeof(MonoBehaviour)) || ps.Length > 1)
+		{
+			return false;
+		}
+		Type type = ps.Length == 0 ? typeof(string) : ps[0].ParameterType;
+		TypeCode code = Type.GetTypeCode(type);
+		return type == typeof(Vector2) || code == TypeCode.String || code == TypeCode.Boolean || (code >= TypeCode.SByte && code <= TypeCode.Decimal);
 	}
 
 	private static object Convert(string text, Type type)

@@ -127,6 +127,14 @@ public class MoneyTests
 	}
 
 	[Fact]
+	public void PressCannotSetRemoveAds()
+	{
+		Session s = Start(null);
+		Assert.Contains("has no public set_RemoveAds", s.Do("press DataManager set_RemoveAds True"));
+		Assert.False(DataManager.instance.RemoveAds);
+	}
+
+	[Fact]
 	public void PaidRemoveAdsInALevelIsGrantedToldToTheServerAndPlayResumes()
 	{
 		GameServer server = Server();
