@@ -44,7 +44,7 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     int visiblePages = 3;
 
     int curPackIndex;
-    GameMechanic curMechanic;
+    GameMechanic curMechanic = GameMechanic.Classic;
 
     List<GameObject> packsForClassic;
 

@@ -4,9 +4,11 @@ using UnityEngine;
 
 /// <summary>
 /// Switches the full-screen views. The views are children of this object, which survives scene
-/// loads; element i of views is the view for ViewIndex i (null where there is none). Switches run
-/// one after another on this object's coroutines, with scaled waits: every caller restores
-/// Time.timeScale to 1 before switching away from the paused screen.
+/// loads; element i of views is the view for ViewIndex i (null where there is none). Each showing
+/// is a fresh copy of the view as built, as a prefab instance is, and the copy it replaces is
+/// destroyed once it has walked out. Switches run one after another on this object's coroutines,
+/// with scaled waits: every caller restores Time.timeScale to 1 before switching away from the
+/// paused screen.
 /// </summary>
 public class ViewManager : SingletonMono<ViewManager>
 {
@@ -23,13 +25,13 @@ public class ViewManager : SingletonMono<ViewManager>
 
 	private ViewIndex shownView = ViewIndex.None;
 	private ViewIndex previousView = ViewIndex.None;
-	private Dictionary<View, Vector3> restingPositions = new Dictionary<View, Vector3> ();
+	private List<View> prefabs;
 	private Queue<KeyValuePair<ViewIndex, System.Action>> pendingSwitches = new Queue<KeyValuePair<ViewIndex, System.Action>> ();
 	private bool switching;
 
 	/// <summary>
-	/// Setting it makes that view current at once, with no animation and no Setup or WalkedIn; every
-	/// other view is hidden.
+	/// Setting it makes a fresh copy of that view current at once, with no animation and no Setup or
+	/// WalkedIn; every other view is destroyed.
 	/// </summary>
 	public ViewIndex curView
 	{
@@ -40,12 +42,12 @@ public class ViewManager : SingletonMono<ViewManager>
 		set
 		{
 			shownView = value;
-			foreach (View view in views) {
-				if (view != null) {
-					view.gameObject.SetActive (view == ViewAt (value));
-					view.transform.localPosition = restingPositions [view];
+			for (int i = 0; i < views.Count; i++) {
+				if (views [i] != null && views [i] != prefabs [i]) {
+					Destroy (views [i].gameObject);
 				}
 			}
+			Bring (value);
 		}
 	}
 
@@ -54,10 +56,10 @@ public class ViewManager : SingletonMono<ViewManager>
 		DontDestroyOnLoad (gameObject);
 		foreach (View view in views) {
 			if (view != null) {
-				restingPositions [view] = view.transform.localPosition;
 				view.gameObject.SetActive (false);
 			}
 		}
+		prefabs = new List<View> (views);
 	}
 
 	void Start ()
@@ -93,6 +95,23 @@ public class ViewManager : SingletonMono<ViewManager>
 		return i >= 0 && i < views.Count ? views [i] : null;
 	}
 
+	/// <summary>
+	/// A fresh active copy of the view for index in its place, or null where there is none.
+	/// </summary>
+	View Bring (ViewIndex index)
+	{
+		int i = (int)index;
+		if (i < 0 || i >= views.Count || prefabs [i] == null) {
+			return null;
+		}
+		View view = views [i] = Instantiate (prefabs [i]);
+		view.name = prefabs [i].name;
+		view.transform.SetParent (transform, false);
+		view.transform.localPosition = prefabs [i].transform.localPosition;
+		view.gameObject.SetActive (true);
+		return view;
+	}
+
 	IEnumerator RunSwitches ()
 	{
 		switching = true;
@@ -100,24 +119,20 @@ public class ViewManager : SingletonMono<ViewManager>
 			while (pendingSwitches.Count > 0) {
 				KeyValuePair<ViewIndex, System.Action> next = pendingSwitches.Dequeue ();
 				View from = ViewAt (shownView);
-				View to = ViewAt (next.Key);
+				// A view asked for while it is already shown stays as it is.
 				if (next.Key != shownView) {
 					previousView = shownView;
 					shownView = next.Key;
-				}
-				// A view asked for while it is already shown stays as it is.
-				if (from != to) {
 					if (from != null) {
 						float outTime = from.WalkOut ();
 						if (outTime > 0) {
 							yield return new WaitForSeconds (outTime);
 						}
 						from.WalkedOut ();
-						StartCoroutine (Deactivate (from, from.WalkOutEffect ()));
+						StartCoroutine (DestroyAfter (from, from.WalkOutEffect ()));
 					}
+					View to = Bring (next.Key);
 					if (to != null) {
-						to.gameObject.SetActive (true);
-						to.transform.localPosition = restingPositions [to];
 						to.Setup (null);
 						float inTime = to.WalkIn ();
 						if (inTime > 0) {
@@ -136,16 +151,13 @@ public class ViewManager : SingletonMono<ViewManager>
 	}
 
 	/// <summary>
-	/// Hides a view once its walk-out tween is over, unless it has been brought back meanwhile.
+	/// Destroys a view's copy once its walk-out tween is over.
 	/// </summary>
-	IEnumerator Deactivate (View view, float delay)
+	IEnumerator DestroyAfter (View view, float delay)
 	{
 		if (delay > 0) {
 			yield return new WaitForSeconds (delay);
 		}
-		if (view != ViewAt (shownView)) {
-			view.gameObject.SetActive (false);
-			view.transform.localPosition = restingPositions [view];
-		}
+		Destroy (view.gameObject);
 	}
 }

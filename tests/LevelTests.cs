@@ -168,6 +168,8 @@ public class LevelTests
 		string packs = game.Do("press VictoryView OnHomeButtonClick", "wait 3", "look");
 		Assert.Contains("View: LevelPackageView", packs);
 		Assert.Contains("txtAllStars: 5", packs);
+		Assert.Contains("pack_Classic/levelText: Played: 2", packs);
+		Assert.Contains("page1: 1 2*  2 3*  3 0*  4 locked", packs);
 	}
 
 	[Theory]

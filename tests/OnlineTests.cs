@@ -281,6 +281,16 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void RankingOpenedTwiceShowsEachRowOnce()
+	{
+		server.Data.Players.Add(Player("200000000000001", "Ann", "Top", 900));
+		Session s = Start(prefs: LoggedIn());
+		s.Do("press HomeView OnRankingButtonClick", "wait 1", "press RankingView OnCloseButtonClick", "wait 1");
+		string look = s.Do("press HomeView OnRankingButtonClick", "wait 1", "look");
+		Assert.Equal(2, look.Split('\n').Count(l => l.Contains("/name: ")));
+	}
+
+	[Fact]
 	public void AWonLevelGoesToTheServerAndVictoryRanksTheFriendsOnIt()
 	{
 		GameServers.Player friend = Player(Friends[0], "Casey", "Example");

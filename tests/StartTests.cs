@@ -100,6 +100,22 @@ public class StartTests
 	}
 
 	[Fact]
+	public void MapsLaterPagesOpenTheirLevels()
+	{
+		Session game = new Session().Dismiss();
+		PlayerPrefs.SetString("FIRST_TIME_PLAY_GAME", "False");
+		for (int l = 1; l <= 60; l++)
+		{
+			DataManager.instance.SaveStoryLevel(GameMechanic.Classic, l, 3);
+		}
+		string map = game.Do("press HomeView OnPlayButtonClick", "wait 1", "press LevelScrollView OnNextPageButtonClick", "wait 1", "look");
+		Assert.Contains("page4: 61 0*  62 locked", map);
+		game.Do("press level61 OnClickMe", "wait 3");
+		Assert.Equal("Play", Engine.ActiveScene);
+		Assert.Equal(61, DataManager.instance.gameplayLevelCount);
+	}
+
+	[Fact]
 	public void DialogsBlockTheScreenAndTheLoadingTimeoutSpeaks()
 	{
 		Session game = new Session();
