@@ -10,8 +10,8 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Interface
 {
-	private static readonly GameMechanic[] Packs = { GameMechanic.Classic, GameMechanic.Portal, GameMechanic.SweetTooth, GameMechanic.MagicBubble,
-		GameMechanic.MagicGlobe, GameMechanic.PirateWitch, GameMechanic.SlotWheel, GameMechanic.RandomMode };
+	private static readonly GameMechanic[] Packs = { GameMechanic.Classic, GameMechanic.SweetTooth, GameMechanic.MagicBubble,
+		GameMechanic.PirateWitch, GameMechanic.SlotWheel, GameMechanic.RandomMode };
 
 	public static void Views(ViewManager manager)
 	{

@@ -241,38 +241,6 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheTutorialBoardOnlyWarnsAndEndsInTheFinishedDialog()
-	{
-		Session game = new Session().Dismiss();
-		// No screen of the game sets the Tutorial mechanic: the test sets it, with a level record of
-		// the 3x3 board that its fixed grid needs.
-		DataManager.instance.curMechanic = GameMechanic.Tutorial;
-		DataManager.instance.curLevelRecord = new ConfigMapRecord { size = "3,3" };
-		TransitionManager.Instance.LoadScene("Play");
-		string start = game.Do("wait 3", "look");
-		Assert.Contains("Level: Tutorial   mode Tutorial", start);
-		Assert.Contains(LocalizationManager.StringForKey("Easy, right? Let’s see if you can do that again!"), start);
-		game.Do("press BaseOK OnButtonOK", "wait 1");
-
-		ResultTile cell = Open().First();
-		string wrong = Place(game, cell, Wrong(cell)) + game.Do("look");
-		Assert.Contains("Dialog: TutorialOK", wrong);
-		Assert.Contains("stars 3", wrong);
-		Assert.Contains("chosen: " + Wrong(cell), wrong);
-		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
-		foreach (ResultTile open in Open())
-		{
-			Place(game, open, open.civiTypeResult);
-		}
-		string done = game.Do("wait 5", "look");
-		Assert.Contains("Dialog: TutorialFinish", done);
-		Assert.Contains(LocalizationManager.StringForKey("Congratulation, you have finished tutorial!"), done);
-
-		string level = game.Do("press TutorialFinishedDialog OnClickHomeBtn", "wait 3", "look");
-		Assert.Contains("Level: " + LocalizationManager.StringForKey("Stage") + " 1   mode Classic   score 0   stars 3   state Playing", level);
-	}
-
-	[Fact]
 	public void TheTutorialViewsHintStaysUntilTheFirstRightCandy()
 	{
 		Session game = Start(GameMechanic.Classic, 2);

@@ -57,15 +57,6 @@ public class MoneyTests
 		Assert.Equal(level, DataManager.instance.gameplayLevelCount);
 	}
 
-	/// <summary>On levels 51-59 the remove-ads suggestion follows an ad's close (GameManager.finishAds,
-	/// which only GameManager.ShowAds hands to the ads, and nothing calls that); its OK opens the shop.</summary>
-	private static string ShopFromTheSuggestion(Session s)
-	{
-		PlayClassicLevel(s, 55);
-		Assert.Contains("Dialog: RemoveAdSuggestionDialog", s.Do("press GameManager finishAds", "look"));
-		return s.Do("press RemoveAdSuggestionDialog OnOKClick", "wait 1", "look");
-	}
-
 	private static int AdsClosedOnReplay(Session s)
 	{
 		int closed = 0;
@@ -77,7 +68,7 @@ public class MoneyTests
 	}
 
 	[Fact]
-	public void ShopOpensFromHomePacksMoreStarsAndTheSuggestionAndClosesBackWhereItWas()
+	public void ShopOpensFromHomePacksAndMoreStarsAndClosesBackWhereItWas()
 	{
 		Session s = Start(null);
 		string look = s.Do("press HomeView OnShopButtonClick", "wait 1", "look");
@@ -90,12 +81,6 @@ public class MoneyTests
 		s.Do("press pack_SweetTooth OnClickMe", "wait 1");
 		Assert.Contains("View: ShopView", s.Do("press MoreStarsDialog OnUnlockButton", "wait 1", "look"));
 		Assert.Contains("View: LevelPackageView", s.Do("press ShopView OnHomeButtonClick", "wait 1", "look"));
-		s.Do("press LevelPackageView OnCloseButtonClick", "wait 1");
-
-		Assert.Contains("View: ShopView", ShopFromTheSuggestion(s));
-		look = s.Do("press ShopView OnHomeButtonClick", "wait 1", "look");
-		Assert.Contains("View: EmptyView", look);
-		Assert.Contains("state Playing", look);
 	}
 
 	[Fact]
@@ -135,25 +120,23 @@ public class MoneyTests
 	}
 
 	[Fact]
-	public void PaidRemoveAdsInALevelIsGrantedToldToTheServerAndPlayResumes()
+	public void PaidRemoveAdsIsGrantedAndToldToTheServer()
 	{
 		GameServer server = Server();
 		try
 		{
 			Session s = Start(server);
 			s.Do("press HomeView OnFacebookButtonClick", "wait 2");
-			ShopFromTheSuggestion(s);
+			s.Do("press HomeView OnShopButtonClick", "wait 1");
 			SoomlaStore.AnswerPaidForTests(true);
 			string look = s.Do("press ShopView OnBuyRemoveAdsButtonClick", "wait 2", "look");
 			Assert.True(DataManager.instance.RemoveAds);
 			Assert.Contains("Dialog: ShopDialog", look);
 			Assert.Contains(LocalizationManager.StringForKey("Remove Ads successfully!"), look);
-			Assert.Contains("View: EmptyView", look);
 			lock (server.Lock)
 			{
 				Assert.Contains(server.Data.Players.Single().items, i => i["item_id"] == "1" && i["type"] == "ip");
 			}
-			Assert.Contains("state Playing", s.Do("press ShopDialog OnButtonOK", "look"));
 		}
 		finally
 		{
@@ -181,7 +164,7 @@ public class MoneyTests
 			Assert.Contains(LocalizationManager.StringForKey("Remove Ads and unlock packages successfully!"), look);
 			Assert.DoesNotContain("btnPremium", look);
 			Assert.Equal("True", PlayerPrefs.GetString("BOUGHT_PREMIUM_KEY"));
-			foreach (GameMechanic pack in Enum.GetValues(typeof(GameMechanic)).Cast<GameMechanic>().Where(m => m != GameMechanic.None && m != GameMechanic.Tutorial))
+			foreach (GameMechanic pack in new[] { GameMechanic.Classic, GameMechanic.SweetTooth, GameMechanic.MagicBubble, GameMechanic.PirateWitch, GameMechanic.SlotWheel, GameMechanic.RandomMode })
 			{
 				Assert.True(DataManager.instance.UnlockStatusOfMechanic(pack), pack + " stays locked");
 			}

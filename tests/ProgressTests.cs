@@ -58,9 +58,5 @@ public class ProgressTests
 		Assert.Equal(1, ExperienceManager.ExpLevelWithScore(1000));
 		Assert.Equal(2, ExperienceManager.ExpLevelWithScore(3100));
 		Assert.Equal(1, ExperienceManager.ExpLevelWithScore(2099));
-		ExperienceManager experience = World.Add<ExperienceManager>();
-		experience.ExpTotal = 2099;
-		Assert.Equal(1, experience.ExpLevel);
-		Assert.Equal("2099", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the Spine runtime (spine-csharp `Spine` and spine-unity `Spine.Unity`, 3.x era):
 // a SkeletonAnimation component whose AnimationState records, per track, the animation that is set
-// or queued (after its delay, on the engine's game time), so the running animation can be read back.
-// No skeleton is posed or drawn. SkeletonAnimation is also declared in the global namespace, since
-// much of the game names it without `using Spine.Unity`; scenes add that global type.
+// or queued (after its delay, on the engine's game time). No skeleton is posed or drawn.
+// SkeletonAnimation is also declared in the global namespace, since much of the game names it
+// without `using Spine.Unity`; scenes add that global type.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,16 +38,6 @@ namespace Spine
 			List<TrackEntry> track = Track (trackIndex);
 			float start = track.Count == 0 ? Time.time + delay : Math.Max (Time.time, track [track.Count - 1].start + delay);
 			return Queue (trackIndex, animationName, loop, start);
-		}
-
-		/// <summary>The name of the animation running on the track now (null if none).</summary>
-		public string GetCurrentName (int trackIndex)
-		{
-			string current = null;
-			foreach (TrackEntry e in Track (trackIndex))
-				if (e.start <= Time.time + 1e-5f)
-					current = e.name;
-			return current;
 		}
 
 		private TrackEntry Queue (int trackIndex, string animationName, bool loop, float start)

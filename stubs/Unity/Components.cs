@@ -28,13 +28,6 @@ namespace UnityEngine
 			Vector3 local = new Vector3 ((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, position.z);
 			return transform.position + local;
 		}
-
-		public Vector3 WorldToScreenPoint (Vector3 position)
-		{
-			float unit = 2f * orthographicSize / Screen.height;
-			Vector3 local = position - transform.position;
-			return new Vector3 (local.x / unit + Screen.width / 2f, local.y / unit + Screen.height / 2f, local.z);
-		}
 	}
 
 	public sealed class Canvas : Behaviour

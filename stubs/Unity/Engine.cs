@@ -250,11 +250,6 @@ namespace UnityEngine
 			sceneBuilders [name] = builder;
 		}
 
-		public static bool HasScene (string name)
-		{
-			return sceneBuilders.ContainsKey (name);
-		}
-
 		/// <summary>Loads the scene at the end of the current frame, as Unity does.</summary>
 		internal static void RequestScene (string name)
 		{

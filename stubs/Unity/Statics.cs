@@ -272,12 +272,6 @@ namespace UnityEngine
 				Values.Remove (key);
 		}
 
-		public static void DeleteAll ()
-		{
-			lock (typeof(PlayerPrefs))
-				Values.Clear ();
-		}
-
 		public static void Save ()
 		{
 			string file = FilePath;
