@@ -200,8 +200,6 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
             locCount++;
         }
         Debug.LogError("Finish Thread");
-        RunAlgorithmThread.Abort();
-        RunAlgorithmThread = null;
     }
 
     /// <summary>
