@@ -28,6 +28,8 @@ public class ViewManager : SingletonMono<ViewManager>
 	private List<View> prefabs;
 	private Queue<KeyValuePair<ViewIndex, System.Action>> pendingSwitches = new Queue<KeyValuePair<ViewIndex, System.Action>> ();
 	private bool switching;
+	// Set when the curView setter has replaced the views while a switch waits on a tween.
+	private bool overtaken;
 
 	/// <summary>
 	/// Setting it makes a fresh copy of that view current at once, with no animation and no Setup or
@@ -42,6 +44,7 @@ public class ViewManager : SingletonMono<ViewManager>
 		set
 		{
 			shownView = value;
+			overtaken = switching;
 			for (int i = 0; i < views.Count; i++) {
 				if (views [i] != null && views [i] != prefabs [i]) {
 					Destroy (views [i].gameObject);
@@ -119,6 +122,7 @@ public class ViewManager : SingletonMono<ViewManager>
 			while (pendingSwitches.Count > 0) {
 				KeyValuePair<ViewIndex, System.Action> next = pendingSwitches.Dequeue ();
 				View from = ViewAt (shownView);
+				overtaken = false;
 				// A view asked for while it is already shown stays as it is.
 				if (next.Key != shownView) {
 					previousView = shownView;
@@ -128,17 +132,22 @@ public class ViewManager : SingletonMono<ViewManager>
 						if (outTime > 0) {
 							yield return new WaitForSeconds (outTime);
 						}
-						from.WalkedOut ();
-						StartCoroutine (DestroyAfter (from, from.WalkOutEffect ()));
+						if (!overtaken) {
+							from.WalkedOut ();
+							StartCoroutine (DestroyAfter (from, from.WalkOutEffect ()));
+						}
 					}
-					View to = Bring (next.Key);
+					// A switch that the setter overtook leaves the setter's copy as the one shown.
+					View to = overtaken ? null : Bring (next.Key);
 					if (to != null) {
 						to.Setup (null);
 						float inTime = to.WalkIn ();
 						if (inTime > 0) {
 							yield return new WaitForSeconds (inTime);
 						}
-						to.WalkedIn ();
+						if (!overtaken) {
+							to.WalkedIn ();
+						}
 					}
 				}
 				if (next.Value != null) {

@@ -110,9 +110,10 @@ public class StartTests
 		}
 		string map = game.Do("press HomeView OnPlayButtonClick", "wait 1", "press LevelScrollView OnNextPageButtonClick", "wait 1", "look");
 		Assert.Contains("page4: 61 0*  62 locked", map);
-		game.Do("press level61 OnClickMe", "wait 3");
+		Assert.DoesNotContain("script error", game.Do("press level61 OnClickMe", "wait 3"));
 		Assert.Equal("Play", Engine.ActiveScene);
 		Assert.Equal(61, DataManager.instance.gameplayLevelCount);
+		Assert.Single(ViewManager.instance.GetComponentsInChildren<View>());
 	}
 
 	[Fact]
