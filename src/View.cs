@@ -36,7 +36,7 @@ public class View : CachedMonoBehaviour
 	}
 
 	/// <summary>
-	/// Tween durations; ViewManager deactivates a view once its WalkOutEffect has passed.
+	/// Tween durations; ViewManager destroys a view's copy once its WalkOutEffect has passed.
 	/// </summary>
 	public virtual float WalkOutEffect ()
 	{
