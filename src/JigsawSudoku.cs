@@ -24,7 +24,8 @@ public class JigsawSudoku
     public List<List<Location>> checkList;
 
     /// <summary>
-    /// Iteration cap for Generate; checked only when the candidate map is empty.
+    /// Iteration cap for Generate; checked when the candidate map is empty, which it is again within
+    /// size*size passes.
     /// </summary>
     private int deepCount = 10000;
 
@@ -42,8 +43,8 @@ public class JigsawSudoku
     /// </summary>
     public Dictionary<Location, List<int>> dicSampleSpace = new Dictionary<Location, List<int>>();
     /// <summary>
-    /// Stack of grid snapshots, one per placement in Generate, paired index by index with
-    /// indexBackup.
+    /// Stack of grid snapshots, the seeded grid's and one per placement in Generate, paired index by
+    /// index with indexBackup.
     /// </summary>
     public List<List<List<int>>> backupList = new List<List<List<int>>>();
     public List<List<int>> resultBackup = new List<List<int>>();
@@ -600,22 +601,29 @@ public class JigsawSudoku
 
         //初始化，每個位置可以放置的值
         CalculateSampleSpaceFirst();
+        // The seeded grid is the bottom snapshot, so the first placement can be retried as well.
+        BackupData();
+        indexBackup.Add(0);
         while (true)
         {
             index += 1;
             if (dicSampleSpace.Count == 0)
             {
                 Debug.Log("loopCount" + loop + "----deepCount" + deepCount);
-                if (index == deepCount)
+                // Past the cap an incomplete grid is a failure; a complete one still ends below.
+                if (index >= deepCount && loop < (size * size) - size)
                 {
                     Debug.LogError("Out of loop loopCount" + loop + "----circleCout" + index);
-                    break;
+                    return false;
                 }
                 // A complete grid means size*size-size placements after the seeded region. Fewer
                 // means a dead end, so the search backtracks.
                 if (loop < (size * size) - size)
                 {
                     bool receive = false;
+                    // The candidate index last tried on the cell after the restored snapshot: none
+                    // for the newest one, else the index of the snapshot popped just before.
+                    int tried = -1;
                     if (indexBackup.Count > 0)
                     {
                         // j only increases, so the loop ends through break, a successful retry or
@@ -624,13 +632,13 @@ public class JigsawSudoku
                         {
                             if (indexBackup.Count > 0)
                             {
-                                indexRandom = indexBackup[indexBackup.Count - 1];
+                                indexRandom = tried;
                             }
                             else
                             {
                                 break;
                             }
-                            loop = backupList.Count;
+                            loop = backupList.Count - 1;
                             RestoreLastBackup();
                             ClearSampleSpace();
                             CalculateSampleSpaceFirst();
@@ -649,14 +657,13 @@ public class JigsawSudoku
                                 if (indexRandom < dicSampleSpace[test].Count - 1)
                                 {
                                     indexRandom += 1;
-                                    indexBackup[indexBackup.Count - 1] = indexRandom;
                                     Debug.Log("loop:" + loop + " : sampleCount: " + dicSampleSpace.Count + test.ToString() + " : " + indexRandom + "::" + dicSampleSpace[test].Count);
                                     receive = true;
                                     break;
                                 }
                                 else
                                 {
-
+                                    tried = indexBackup[indexBackup.Count - 1];
                                     backupList.RemoveAt(backupList.Count - 1);
                                     indexBackup.RemoveAt(indexBackup.Count - 1);
                                 }
@@ -664,6 +671,7 @@ public class JigsawSudoku
                             }
                             else
                             {
+                                tried = indexBackup[indexBackup.Count - 1];
                                 backupList.RemoveAt(backupList.Count - 1);
                                 indexBackup.RemoveAt(indexBackup.Count - 1);
                             }
@@ -706,8 +714,9 @@ public class JigsawSudoku
             }
             else
             {
+                // The update left no cell with a candidate: a dead end, taken back at the top.
                 Debug.LogError("restart");
-                return false;
+                continue;
             }
 
             dicSampleSpace.Remove(location);

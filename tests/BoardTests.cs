@@ -47,6 +47,27 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void GenerateNextLevelSolvesEveryBoardOfABackgroundRule()
+	{
+		World.Fresh();
+		DataManager data = World.Add<DataManager>();
+		TileManager tiles = World.Add<TileManager>();
+		data.curMechanic = GameMechanic.SweetTooth;
+		data.curLevelChoose = 31;
+		data.curLevelRecord = ConfigManager.configMap.GetConfigBoardRecordByID(31);
+		// A 5 x 5 layout of the background generator, saved for this level and the next.
+		string rule = "3,1+4,1+4,2+4,3+4,4|3,4+2,4+1,4+0,4+0,3|1,3+2,3+3,3+3,2+2,2|1,2+0,2+0,1+0,0+1,0|1,1+2,1+2,0+3,0+4,0";
+		data.SaveStoryLevelRule(GameMechanic.SweetTooth, 31, rule);
+		data.SaveStoryLevelRule(GameMechanic.SweetTooth, 32, rule);
+		for (int i = 0; i < 30; i++)
+		{
+			List<List<SudokuTile>> board = (List<List<SudokuTile>>)typeof(TileManager)
+				.GetMethod("GenerateNextLevel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tiles, null);
+			AssertSolved(5, (x, y) => board[x][y].value, (x, y) => (int)board[x][y].uniqueType);
+		}
+	}
+
+	[Fact]
 	public void BackgroundRuleGeneratorSavesAPartitionOfTheNextBoard()
 	{
 		World.Fresh();
