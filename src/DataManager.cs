@@ -11,7 +11,7 @@ public class DataManager : SingletonMono<DataManager>
     public bool retryLevel = false;
     public bool nextLevel = false;
 
-    int coin_ = 0;
+    int coin_ = -1;
     int curLevel_ = -1;
     public int curLevelChoose = 1;
     public int score = 0;
@@ -51,7 +51,6 @@ public class DataManager : SingletonMono<DataManager>
     void Start()
     {
         LoadTextEffect();
-        curLevel = 0;
     }
 
     public void UpdateScore(int addedScore = 10)
@@ -76,6 +75,11 @@ public class DataManager : SingletonMono<DataManager>
     {
         get
         {
+            // -1 means not read yet; the first read loads "coin" from PlayerPrefs.
+            if (coin_ == -1)
+            {
+                coin_ = PlayerPrefs.GetInt("coin", 0);
+            }
             return coin_;
         }
         set
