@@ -8,8 +8,8 @@ public class CharacterAnimManager : SingletonMono<CharacterAnimManager>
     public SkeletonAnimation spineAnims;
 
     /// <summary>
-    /// Counts whole seconds in PlaySpineAnims, and every state change resets it to 0. waitingTime
-    /// is never changed from 0, so the chosen animation restarts every second.
+    /// Counts whole seconds in PlaySpineAnims, and every state change resets it to 0. The chosen
+    /// animation plays once it reaches waitingTime, which PlaySpineAnims sets to 20 to 40 seconds.
     /// </summary>
     int spineAnimTimer = 0;
     int waitingTime = 0;
@@ -92,6 +92,8 @@ public class CharacterAnimManager : SingletonMono<CharacterAnimManager>
     /// </summary>
     public IEnumerator PlaySpineAnims()
     {
+        // Seconds of idle before the chosen animation plays, as SpineAnimationManager waits.
+        this.waitingTime = Random.Range(20, 41);
         while (true)
         {
             if (this.spineAnimTimer >= this.waitingTime)
