@@ -17,6 +17,10 @@ public class InGame : MonoBehaviour
     public GameObject LifeBoard;
     public GameObject pauseButton;
 
+    private Coroutine coinCount;
+    private Color coinColor;
+    private int coinFontSize;
+
     private void CheckSoundStatus()
     {
         // The state is read by comparing against the exact values the toggles write: 1 means sound
@@ -42,6 +46,9 @@ public class InGame : MonoBehaviour
     void Start()
     {
         SingletonMono<GUIManager>.instance.mainUI.gameObject.SetActive(false);
+        // The label's own look, which every count ends with.
+        coinColor = coinLabel.color;
+        coinFontSize = coinLabel.fontSize;
     }
 
     public Vector3 GetPositionCoin()
@@ -53,10 +60,12 @@ public class InGame : MonoBehaviour
 
     public void EffectCoinPlus()
     {
-        // Each call makes a new enumerator, so StopCoroutine with it does not match the one
-        // already running. Two counts can then run at once.
-        StopCoroutine(EffectCoinPlusCoroutine());
-        StartCoroutine(EffectCoinPlusCoroutine());
+        // A count still running is stopped, so only the new one changes the label.
+        if (coinCount != null)
+        {
+            StopCoroutine(coinCount);
+        }
+        coinCount = StartCoroutine(EffectCoinPlusCoroutine());
     }
 
     IEnumerator EffectCoinPlusCoroutine()
@@ -67,13 +76,12 @@ public class InGame : MonoBehaviour
         // of 0.25 s. A gain below 5 gives a delay of 0, so it finishes in one frame.
         int stepCount = (SingletonMono<DataManager>.instance.coin - curCoin) / step;
         float timeStep = stepCount > 0 ? 2f / stepCount : 0f;
-        Color color = coinLabel.color;
 
         if (SingletonMono<DataManager>.instance.coin - curCoin > 0)
         {            
             coinLabel.gameObject.GetComponent<TweenPosition>().enabled = true;
             coinLabel.color = Color.red;
-            coinLabel.fontSize += 2;
+            coinLabel.fontSize = coinFontSize + 2;
         }
 
         // No loop runs when the coin total fell. The label is then set directly after the loop.
@@ -95,8 +103,8 @@ public class InGame : MonoBehaviour
         coinLabel.gameObject.GetComponent<TweenPosition>().enabled = false;
         // The label is put back at the tween's start point, so the shake does not leave it offset.
         coinLabel.transform.localPosition = coinLabel.gameObject.GetComponent<TweenPosition>().from;
-        coinLabel.color = color;
-        coinLabel.fontSize -= 2;
+        coinLabel.color = coinColor;
+        coinLabel.fontSize = coinFontSize;
         coinLabel.text = SingletonMono<DataManager>.instance.coin.ToString();       
     }
 
