@@ -89,10 +89,9 @@ public class MagicBubble : Support
             listAvailable[0].tileReference = this;
             rightValue = true;
 
-            // With bubbleNumber 1, temp starts at 0 and the loop still makes one decoy before the
-            // check.
+            // temp counts the decoys still to make, so bubbleNumber 1 makes none.
             int temp = bubbleNumber - 1;
-            for (int i = 1; i < listAvailable.Count; i++)
+            for (int i = 1; i < listAvailable.Count && temp > 0; i++)
             {
                 MagicBubble mb = SingletonMono<TileManager>.instance.CreateSupport<MagicBubble>(SupportType.MagicBubble);
                 mb.SetupMagicBubbleDependent(listAvailable[i], this);
@@ -224,6 +223,8 @@ public class MagicBubble : Support
     void OnMouseUp()
     {
         Debug.LogError("haha, you click on me, magic bubble");
+        // A bubble takes one tap; its reveal or wrong-bubble handling runs on from there.
+        GetComponent<Collider2D>().enabled = false;
         // A right pick counts as a move and updates the ice before revealing; a wrong pick costs
         // stars and leads to the out-of-stars view.
         if (rightValue)

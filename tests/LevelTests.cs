@@ -215,6 +215,13 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ABubbleCountOfOneMakesNoDecoy()
+	{
+		Start(GameMechanic.MagicBubble, 2, () => ConfigManager.configMechanic.GetConfigMechanicByID(2).magicBubble = 1).Do("wait 1");
+		Assert.True(Object.FindObjectsOfType<MagicBubble>().Single().rightValue);
+	}
+
+	[Fact]
 	public void TutorialsTeachBeforePlayAndARewatchFromTheMenuStartsAtTheFirstStep()
 	{
 		Session game = new Session().Dismiss();
