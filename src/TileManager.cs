@@ -336,22 +336,14 @@ public class TileManager : SingletonMono<TileManager>
                     curPortalString = portals[4];
                     curGlobeString = globes[4];
                     curIceString = ices[4];
-                    // SlotWheel mode decides whether to show the default character by checking the
-                    // sweetTooth field, not slotWheel.
-                    if (DataManager.instance.curLevelMechanicRecord.sweetTooth == "0")
+                    // Every SlotWheel level has a wheel; slotWheel above 0 picks the three-slot one.
+                    if (DataManager.instance.curLevelMechanicRecord.slotWheel > 0)
                     {
-                        GameManager.instance.ShowDefaultCharacter();
+                        StartCoroutine(SetupSupportMechanic(SupportType.SlotWheel3, 1, null));
                     }
                     else
                     {
-                        if (DataManager.instance.curLevelMechanicRecord.slotWheel > 0)
-                        {
-                            StartCoroutine(SetupSupportMechanic(SupportType.SlotWheel3, 1, null));
-                        }
-                        else
-                        {
-                            StartCoroutine(SetupSupportMechanic(SupportType.SlotWheel2, 1, null));
-                        }
+                        StartCoroutine(SetupSupportMechanic(SupportType.SlotWheel2, 1, null));
                     }
                     break;
             }

@@ -215,6 +215,13 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ASlotWheelLevelWithoutSweetToothCandiesStillHasItsWheel()
+	{
+		Start(GameMechanic.SlotWheel, 2, () => ConfigManager.configMechanic.GetConfigMechanicByID(2).sweetTooth = "0").Do("wait 1");
+		Assert.NotNull(Object.FindObjectOfType<SlotWheel>());
+	}
+
+	[Fact]
 	public void ABubbleCountOfOneMakesNoDecoy()
 	{
 		Start(GameMechanic.MagicBubble, 2, () => ConfigManager.configMechanic.GetConfigMechanicByID(2).magicBubble = 1).Do("wait 1");
