@@ -27,6 +27,7 @@ public class GameOver : View {
     public void finishAds() {
         GeneralAdsManager.instance.OnUserCloseAds -= finishAds;
         Debug.LogError("gameover finish ads");
+        bool updatingLife = false;
         if (SingletonMono<GameManager>.instance.move < 5) {
             SingletonMono<GameManager>.instance.move += 5;
 
@@ -35,6 +36,7 @@ public class GameOver : View {
                 GameService gameService = new GameService();
                 gameService.UpdateLifeMethodsCompleted += UpdateLifeFinished;
                 StartCoroutine(gameService.UpdateLife(5));
+                updatingLife = true;
             }
         }
         int adsClickCount = PlayerPrefs.GetInt("CLICK_ADS_COUNT_KEY", 0);
@@ -42,9 +44,9 @@ public class GameOver : View {
         PlayerPrefs.SetInt("CLICK_ADS_COUNT_KEY", adsClickCount);
         PlayerPrefs.Save();
 
-        // Without a profile there is no server update, so play resumes at once; otherwise
+        // Without a server update (no profile, or no moves given) play resumes at once; otherwise
         // UpdateLifeFinished resumes it.
-        if (UserManager.PlayerProfile == null) {
+        if (!updatingLife) {
             BackToGamePlay();
         }
     }

@@ -245,6 +245,26 @@ public class MoneyTests
 	}
 
 	[Fact]
+	public void AnAdWatchedOnGameOverWithMovesLeftResumesPlayForALoggedInPlayer()
+	{
+		GameServer server = Server(true);
+		try
+		{
+			Session s = Start(server);
+			s.Do("press HomeView OnFacebookButtonClick", "wait 2");
+			s = new Session(view: "GameOver", server: server.Address, facebook: FacebookFile, prefsFolder: s.prefs).Dismiss();
+			Assert.Equal(5, GameManager.instance.move);
+			string look = s.Do("wait 1", "press GameOver OnOpenAdsButtonClick", "wait 2", "look");
+			Assert.Contains("View: EmptyView", look);
+			Assert.Contains("state Playing", look);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void NoAdWithoutLoginAtOrBelowTheThresholdOrWithAdsRemoved()
 	{
 		GameServer server = Server(true);
