@@ -107,9 +107,9 @@ public class ExperienceManager : SingletonMono<ExperienceManager>
 
 	public void CalulateBarScaleStep()
 	{
-        // Spreads the bar's remaining scale and the top bar's travel across 1.1 times the current
-        // total, so the bar fills once that much more experience is added.
-        long d = (long)Mathf.Round(1.1f * ExpTotal);
+        // Spreads the bar's remaining scale and the top bar's travel across the span to the next
+        // level, 1.1 times the current level's threshold, as DetermineCurrentEXPLevel does.
+        long d = (long)Mathf.Round(1.1f * ExpAtLevel(ExpLevel));
         barScaleStep = (1f - startBarScale) / d;
         topBarYStep = (maxTopBarY - startTopBarY) / d;
 	}

@@ -101,6 +101,11 @@ public class LevelTests
 		Assert.Equal("1005", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
 		Assert.Equal("1", ExperienceManager.instance.levelText.text);
 		Assert.Equal("Level Up!", ExperienceManager.instance.levelUpText.text);
+		// The bar now spans level 1 to level 2: 1100 more experience.
+		lone = Open().First(c => Groups.All(same => Open().Any(o => o != c && same(o, c))));
+		Place(game, lone, lone.civiTypeResult);
+		game.Do("wait 1");
+		Assert.Equal(ExperienceManager.instance.startBarScale + 10 * (1 - ExperienceManager.instance.startBarScale) / 1100, ExperienceManager.instance.expBar.localScale.y, 5);
 
 		ResultTile cell = Open().First();
 		string wrong = Place(game, cell, Wrong(cell)) + game.Do("look");
