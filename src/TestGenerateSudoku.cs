@@ -97,13 +97,11 @@ public class TestGenerateSudoku : MonoBehaviour
         sudoku.SetDeepCout(deepCount);
         sudoku.ChooseAndRamdomUniqueBase();
 
-        // Millisecond is only the 0-999 part of the current second, so the difference is
-        // meaningful only when both reads fall in the same second.
-        int time1 = System.DateTime.Now.Millisecond;
-        Debug.LogError("time1: " + time1);
+        System.DateTime time1 = System.DateTime.Now;
+        Debug.LogError("time1: " + time1.Millisecond);
         sudoku.Generate();
         Debug.LogError("time2: " + System.DateTime.Now.Millisecond);
-        Debug.LogError("timeSum: " + (System.DateTime.Now.Millisecond - time1));
+        Debug.LogError("timeSum: " + (int)(System.DateTime.Now - time1).TotalMilliseconds);
 
 
         ShowSampleSpace();
@@ -169,9 +167,10 @@ public class TestGenerateSudoku : MonoBehaviour
             for (int j = 0; j < sudoku.result[i].Count; j++)
             {
                 UILabel goTemp = null;
-                if (transform.childCount == sudoku.result.Count * sudoku.result.Count)
+                // The labels are reused once child 0 holds one for every cell.
+                if (transform.GetChild(0).childCount == sudoku.result.Count * sudoku.result.Count)
                 {
-                    goTemp = transform.FindChild(i + ":" + j).GetComponent<UILabel>();
+                    goTemp = transform.GetChild(0).FindChild(i + ":" + j).GetComponent<UILabel>();
                 }
                 else
                 {

@@ -176,6 +176,8 @@ public class StartTests
 		TestGenerateSudoku test = Object.FindObjectOfType<TestGenerateSudoku>();
 		BoardTests.AssertSolved(6, (x, y) => test.sudoku.result[x][y], (x, y) => new[] { test.uniqueRule1, test.uniqueRule2, test.uniqueRule3, test.uniqueRule4, test.uniqueRule5, test.uniqueRule6 }
 			.Select((r, i) => r.Contains(new Location { x = x, y = y }) ? i + 1 : 0).Max());
+		game.Do("press TestGenerateSudoku AddItemTest");
+		Assert.Equal(36, test.transform.GetChild(0).childCount);
 	}
 
 	[Fact]
