@@ -153,6 +153,10 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
  
     public void RunAlgorimth()
     {
+        // A search still running shares the board, counters and layouts with the next one, so it
+        // ends first.
+        if (RunAlgorithmThread != null)
+            RunAlgorithmThread.Join();
         if (currentRule == null || currentRule.Count != ROW_NUM)
             InitGeneratorAlgorithm();
 
@@ -173,15 +177,16 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
 
     /// <summary>
     /// If the first search fails, it retries from the next diagonal cell (row+1, col-1, wrapping),
-    /// stopping once locCount passes 10 after a failed try.
+    /// stopping after 11 failed retries.
     /// </summary>
     public void FindUniqueRules(int row, int col)
     {
+        int retryCount = 0;
         FindNextLocations(row, col);
         Debug.LogError("safasdfasdfsadkfjas;lkdjfl;kasjdfasjdfjas;dlfjas;dlkjf;lasdkjf");
         while (foundSolution == false)
         {
-            if (locCount > 10)
+            if (retryCount > 10)
             {
                 break;
             }
@@ -197,7 +202,7 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
             Debug.LogError("------------> Start new  position row: "+ row + " col: "+ col);
             FindNextLocations(row, col);
             Debug.LogError("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa");
-            locCount++;
+            retryCount++;
         }
         Debug.LogError("Finish Thread");
     }
