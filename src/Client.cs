@@ -48,12 +48,11 @@ public class Client : SingletonMono<Client>
 	{
 		// Only the board config is handled. Other parameters are ignored.
 		if (config == "ConfigBoardVersion") {
-			GetConfigBoard ();
-			UnityEngine.PlayerPrefs.SetInt (config, version);
+			GetConfigBoard (version);
 		}
 	}
 
-	public void GetConfigBoard()
+	public void GetConfigBoard(int version)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters["key"] = 12;
@@ -62,6 +61,7 @@ public class Client : SingletonMono<Client>
 			if (respondCode == (int)ResponseCode.SUCCESS) {
 				// save configBoard
 				Singleton<ConfigManager>.instance.SaveConfigBoardFromJson(json.listMapRecordVersion);
+				UnityEngine.PlayerPrefs.SetInt ("ConfigBoardVersion", version);
 			}
 		}), null);
 	}

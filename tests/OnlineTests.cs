@@ -188,6 +188,23 @@ public class OnlineTests : IDisposable
 		server.Data.CommonVersions["ConfigBoard"] = 3;
 		Start(prefs: s.prefs);
 		Assert.Equal(78, ConfigManager.configMap.GetConfigBoardRecordByID(5).move);
+
+		// The network drops right after the version check: the next start fetches the newer board.
+		server.Data.Board[0].mapRecord["move"] = 79;
+		server.Data.CommonVersions["ConfigBoard"] = 4;
+		Action<string> log = server.Log;
+		server.Log = line =>
+		{
+			log(line);
+			if (line.Contains("GetCommonVersion"))
+			{
+				WWW.ServerAddress = null;
+			}
+		};
+		Start(prefs: s.prefs);
+		server.Log = log;
+		Start(prefs: s.prefs);
+		Assert.Equal(79, ConfigManager.configMap.GetConfigBoardRecordByID(5).move);
 	}
 
 	[Fact]
