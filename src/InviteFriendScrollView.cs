@@ -91,11 +91,12 @@ public class InviteFriendScrollView : MonoBehaviour {
     {
         int count = lstData.Count;
 
-        // An empty list only hides the loader, so NoItemMessage stays hidden and loadingMore stays
-        // set.
+        // An empty list shows NoItemMessage and builds no rows.
         if (count == 0)
         {
+            NoItemMessage.SetActive(true);
             SingletonMono<GUIManager>.instance.HideLoadingIndicator();
+            loadingMore = false;
             return;
         }
 
@@ -118,10 +119,6 @@ public class InviteFriendScrollView : MonoBehaviour {
             listItemObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(rowXMargin, yOffSet);
             listItemObj.name = "iv_row_" + i;
 
-            if (transform.parent.parent.parent.parent.GetComponent<InviteFriendView>().CheckedAll == true) {
-                isChecked = true;
-            }
-
             listItemObj.GetComponent<InviteFriendDataListener>().StartLoadingFriendInfo(profileData, isChecked);
         }
 
@@ -130,7 +127,7 @@ public class InviteFriendScrollView : MonoBehaviour {
             // Grows the grid downward to fit every row; with 120 px rows and 60 friends the grid
             // becomes 7200 px tall.
             grid.GetComponent<RectTransform>().offsetMin = new Vector2(0, -lstItemHeight * count);
-            ShowScrollBar(false);
+            ShowScrollBar(true);
         }
         else
         {
@@ -141,8 +138,11 @@ public class InviteFriendScrollView : MonoBehaviour {
         loadingMore = false;
         grid.localPosition = loadMorePosition;
 
-        // Every load ends by checking all rows in the grid, which adds them to invitedFriendList.
-        SelectAll (true);
+        // With select-all on, the load ends by checking the rows not yet checked, which adds them to
+        // invitedFriendList; otherwise each row shows whether it is in invitedFriendList.
+        if (transform.parent.parent.parent.parent.GetComponent<InviteFriendView>().CheckedAll == true) {
+            SelectAll (true);
+        }
     }
 
     public void LoadFriendList()

@@ -334,21 +334,26 @@ public class OnlineTests : IDisposable
 		}
 		string look = s.Do("press HomeView OnPlayButtonClick", "wait 1", "press pack_Classic OnClickMe", "wait 2", "look");
 		Assert.Contains("View: InviteFriendView", look);
-		Assert.Contains("iv_row_49/if_checked/checkmark", look);
+		Assert.Contains("iv_row_49/if_name: Name50 Even", look);
 		Assert.DoesNotContain("iv_row_50", look);
-		Assert.Contains("iv_row_59/if_name: Name60 Even", s.Do("press InviteFriendScrollView OnScrollviewChangeOffset 0,0", "look"));
+		Assert.DoesNotContain("checkmark", look);
+		s.Do("press InviteFriendView OnSelectAllButtonClick");
+		Assert.Contains("iv_row_59/if_checked/checkmark", s.Do("press InviteFriendScrollView OnScrollviewChangeOffset 0,0", "look"));
+		Assert.Equal(60, UserManager.instance.invitedFriendList.Count);
 
-		s.Do("press InviteFriendView OnSelectAllButtonClick", "press InviteFriendView OnSelectAllButtonClick");
+		s.Do("press InviteFriendView OnSelectAllButtonClick");
 		Assert.Empty(UserManager.instance.invitedFriendList);
-		look = s.Do("press searchField Type Even", "look");
+		look = s.Do("press iv_row_0 OnClick", "press iv_row_1 OnClick", "press iv_row_3 OnClick", "press iv_row_0 OnClick", "press searchField Type Even", "look");
 		Assert.Contains("iv_row_29/if_name: Name60 Even", look);
 		Assert.DoesNotContain("iv_row_30", look);
 		Assert.DoesNotContain("Odd", look);
+		Assert.Contains("iv_row_1/if_checked/checkmark", look);
+		Assert.DoesNotContain("iv_row_2/if_checked/checkmark", look);
 		string sent = null;
 		UserManager.instance.OnSendInviteFriendRequestFinished += result => sent = (string)result;
-		Assert.Contains("View: EmptyView", s.Do("press iv_row_0 OnClick", "press InviteFriendView OnSendButtonClick", "wait 1", "look"));
+		Assert.Contains("View: EmptyView", s.Do("press InviteFriendView OnSendButtonClick", "wait 1", "look"));
 		List<string> to = JObject.Parse(sent)["to"].Select(t => (string)t).ToList();
-		Assert.Equal(Enumerable.Range(2, 29).Select(i => "invite-" + (2 * i)), to);
+		Assert.Equal(new[] { "invite-2", "invite-4" }, to);
 
 		DataManager.instance.SaveStoryLevel(GameMechanic.Classic, 7, 3);
 		Assert.DoesNotContain("InviteFriendView", s.Do("press InGameMenuManager OnBackButtonClick", "wait 2", "press pack_Classic OnClickMe", "wait 2", "look"));
