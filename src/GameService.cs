@@ -120,6 +120,15 @@ public class GameService
                         }
                     }
                 }
+                else
+                {
+                    SingletonMono<GUIManager>.instance.HideLoadingIndicator();
+
+                    if (GetProfileMethodCompleted != null)
+                    {
+                        GetProfileMethodCompleted("ERROR");
+                    }
+                }
             }
             else
             {

@@ -361,6 +361,20 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void AProfileTheServerDoesNotHoldEndsTheWaitWithAnError()
+	{
+		Session s = Start(prefs: LoggedIn());
+		server.Data.Players.Clear();
+		object answer = null;
+		GameService service = new GameService();
+		service.GetProfileMethodCompleted += result => answer = result;
+		GUIManager.instance.ShowLoadingIndicator(true);
+		UserManager.instance.StartCoroutine(service.GetUserProfile());
+		Assert.DoesNotContain("Loading indicator", s.Do("wait 1", "look"));
+		Assert.Equal("ERROR", answer);
+	}
+
+	[Fact]
 	public void ShareAsksALoggedOutPlayerToLogInThenPostsTheStory()
 	{
 		Session s = Start().Dismiss();
