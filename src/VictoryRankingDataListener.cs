@@ -31,6 +31,7 @@ public class VictoryRankingDataListener : MonoBehaviour {
     private IEnumerator LoadAvatar() {
         if(SingletonMono<UserManager>.instance.cachedAvatar.ContainsKey(rankingData.userId))
         {
+            playerAvatar.SetActive(true);
             playerAvatar.GetComponent<Image>().sprite = SingletonMono<UserManager>.instance.cachedAvatar[rankingData.userId];
             yield break;
         }
@@ -49,5 +50,6 @@ public class VictoryRankingDataListener : MonoBehaviour {
                 SingletonMono<UserManager>.instance.cachedAvatar[rankingData.userId] = spr;
             }
         }
+        www.Dispose();
     }
 }

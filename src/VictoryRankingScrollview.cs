@@ -70,6 +70,7 @@ public class VictoryRankingScrollview : MonoBehaviour {
     void ShowScrollViewWithData(List<RankingInfo> lstData) {
         int count = lstData.Count;
         if (count == 0) {
+            NoItemMessage.SetActive(true);
             SingletonMono<GUIManager>.instance.HideLoadingIndicator ();
             return;
         }
@@ -135,7 +136,7 @@ public class VictoryRankingScrollview : MonoBehaviour {
         GameService gameServiceObject = new GameService();
         StartCoroutine(gameServiceObject.GetLevelRankingMethod(
             delegate(object response) {
-                if(response.ToString() == "ERROR")
+                if(response == null || response.ToString() == "ERROR")
                 {
                     Debug.LogError ("GetRankingMethodsCompleted error");
                     SingletonMono<GUIManager>.instance.HideLoadingIndicator ();
