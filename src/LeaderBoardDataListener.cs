@@ -154,5 +154,6 @@ public class LeaderBoardDataListener : MonoBehaviour {
             // Stored per userId so later rows and later screens reuse the same sprite.
             SingletonMono<UserManager>.instance.cachedAvatar[rankingData.userId] = spr;
 		}
+		loader.Dispose();
 	}
 }

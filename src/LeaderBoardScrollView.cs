@@ -75,9 +75,9 @@ public class LeaderBoardScrollView : MonoBehaviour
 	{
 		int numRow = lstData.Count;
 
-		// An empty list only hides the loading indicator, leaving NoItemMessage hidden as
-		// ClearScrollView left it.
+		// An empty list shows NoItemMessage and builds no rows.
 		if (numRow == 0) {
+			NoItemMessage.SetActive (true);
             SingletonMono<GUIManager>.instance.HideLoadingIndicator();
 			return;
 		}
@@ -138,7 +138,7 @@ public class LeaderBoardScrollView : MonoBehaviour
 				grid.GetComponent<RectTransform>().offsetMax = new Vector2 (0, locY);
 			}
 			
-			ShowScrollBar (false);
+			ShowScrollBar (true);
 		} else {
 			ShowScrollBar (false);
 		}
