@@ -46,6 +46,7 @@ public class EAdService
 			if (callBack != null)
 				callBack ("error");
 		}
+		www.Dispose ();
 	}
 }
 

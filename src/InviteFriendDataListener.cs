@@ -94,6 +94,7 @@ public class InviteFriendDataListener : MonoBehaviour
             friendAvatar.GetComponent<Image>().sprite = spr;
             SingletonMono<UserManager>.instance.cachedAvatar[friendData.AvatarLink] = spr;
         }
+        www.Dispose();
     }
 
     public void OnClick()
