@@ -68,6 +68,8 @@ public class EAdManager : MonoBehaviour
 		} else {
 			if (bannerLoaded) {
 				bannerView.Show ();
+			} else {
+				bannerView.LoadAd (createAdRequest ());
 			}
 		}
 	}
@@ -143,6 +145,9 @@ public class EAdManager : MonoBehaviour
 	public void RequestInterstitial ()
 	{
 		string admodInterAds = EAdController.GetAdmodVideoKey ();
+		if (interstitial != null) {
+			interstitial.Destroy ();
+		}
 		interstitial = new InterstitialAd (admodInterAds);
 		interstitial.OnAdLoaded += HandleInterstitialLoaded;
 		interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -162,14 +167,17 @@ public class EAdManager : MonoBehaviour
 	public void RequestRewardBasedVideo ()
 	{
 		string admodRewardsAds = EAdController.GetAdmodRewardKey ();
-		rewardBasedVideo = RewardBasedVideoAd.Instance;
-		rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
-		rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
-		rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
-		rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
-		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
-		rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
-		rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+		// The video is one shared object: its handlers are added on the first request only.
+		if (rewardBasedVideo == null) {
+			rewardBasedVideo = RewardBasedVideoAd.Instance;
+			rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
+			rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
+			rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
+			rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
+			rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+			rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+			rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+		}
 		rewardBasedVideo.LoadAd (createAdRequest(), admodRewardsAds);
 	}
 	#endregion

@@ -95,6 +95,12 @@ namespace GoogleMobileAds.Api
 			return loaded;
 		}
 
+		/// <summary>Releases the ad: it is no longer loaded.</summary>
+		public void Destroy ()
+		{
+			loaded = false;
+		}
+
 		/// <summary>An interstitial shows once: it opens, closes, and is no longer loaded.</summary>
 		public void Show ()
 		{
