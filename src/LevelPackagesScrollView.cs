@@ -90,7 +90,7 @@ public class LevelPackagesScrollView : MonoBehaviour
 	public IEnumerator ExpandContentAtRowIndex (int rowIndex, float contentHeight)
 	{
 		//expand from last package to needed row
-		if (rowIndex < PageCount || !isExpanded)
+		if (rowIndex < PageCount && !isExpanded)
 		{
 			isExpanded = true;
 

@@ -68,6 +68,17 @@ public class StartTests
 		string packs = game.Do("press HomeView OnPlayButtonClick", "wait 1", "look");
 		Assert.Contains("txtAllStars: 3", packs);
 
+		// Nothing in the code opens a pack's row; it is opened twice as a pack would, and only once
+		// moves the packs below.
+		LevelPackagesScrollView list = Object.FindObjectOfType<LevelPackagesScrollView>();
+		RectTransform last = list.contentContainer.GetChild(list.contentContainer.childCount - 1).GetComponent<RectTransform>();
+		float y = last.anchoredPosition.y;
+		list.StartCoroutine(list.ExpandContentAtRowIndex(0, 100));
+		game.Do("wait 1");
+		list.StartCoroutine(list.ExpandContentAtRowIndex(0, 100));
+		game.Do("wait 1");
+		Assert.Equal(y - 100, last.anchoredPosition.y);
+
 		string locked = game.Do("press pack_SweetTooth OnClickMe", "wait 1", "look");
 		Assert.Contains("3/" + DataManager.instance.StarNumberToUnlockMechanic(GameMechanic.SweetTooth), locked);
 		game.Do("press MoreStarsDialog OnUnlockButton", "wait 1");
