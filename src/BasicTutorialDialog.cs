@@ -97,7 +97,9 @@ public class BasicTutorialDialog : BaseDialog
 					});
 				}	
 			}
-
+			if (action != null) {
+				action ();
+			}
 		}
 	}
 

@@ -99,6 +99,10 @@ public class PortalTutorialDialog : BaseDialog {
         SingletonMono<GameManager>.instance.ShowUIControls();
 
         DialogManager.Hide();
+        if (action != null)
+        {
+            action();
+        }
     }
 
     public void OnClickCloseBtn()

@@ -238,6 +238,14 @@ public class LevelTests
 		game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 1");
 		Assert.False(DialogManager.instance.isHaveDialog());
 		Assert.True(GameManager.instance.menuControl.gameObject.activeSelf);
+
+		// A follow-up that a caller hands a tutorial runs once Next closes it.
+		int followed = 0;
+		DialogManager.Show(DialogIndex.PortalTutorialDialog, new BasicOKDialogParam("", () => followed++));
+		game.Do("press PortalTutorialDialog OnClickNextBtn", "wait 1");
+		DialogManager.Show(DialogIndex.BasicTutorial, new BasicOKDialogParam("", () => followed++));
+		game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 1");
+		Assert.Equal(2, followed);
 	}
 
 	[Fact]
