@@ -42,7 +42,7 @@ public class WatchReplayButton : MonoBehaviour
 
 	void SetInteractable(bool interactable = true)
 	{
-		_button.interactable = false;
+		_button.interactable = interactable;
 	}
 
 	public void ShowEveryplayModal()

@@ -393,4 +393,14 @@ public class LevelTests
 		Assert.Equal(2, pair.Count);
 		Assert.All(pair, cell => Assert.Equal(CiviType.Egyptian, cell.civiTypeResult));
 	}
+
+	[Fact]
+	public void TheReplayButtonFollowsItsInteractableFlag()
+	{
+		World.Fresh();
+		WatchReplayButton replay = World.Add<UnityEngine.UI.Button>().gameObject.AddComponent<WatchReplayButton>();
+		replay.interactable = true;
+		Engine.Run(0.1f);
+		Assert.True(replay.GetComponent<UnityEngine.UI.Button>().interactable);
+	}
 }
