@@ -41,9 +41,8 @@ public class LevelPage : MonoBehaviour {
 		{
 			if (i > startLevel)
 			{
-				// A remainder of 1 starts a new row. This matches the intended columns only when
-				// startLevel % 4 == 1, e.g. levels 1, 5, 9.
-				if ((i % levelInRow) == 1) {
+				// Every fourth item from startLevel starts a new row, e.g. levels 31, 35, 39.
+				if (((i - startLevel) % levelInRow) == 0) {
 					x = marginX;
 					y -= paddingY;
 				} else {

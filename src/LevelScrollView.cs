@@ -134,6 +134,7 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         contentContainer.GetComponent<RectTransform>().offsetMax = new Vector2(screenWith * (PageCount - 1), 0);
                
         pageIndicator.ShowIndicatorForPage(currentPageIndex);
+        ToggleNavigationButton();
         
         // Needs Start to have filled _positions first.
         startPos = _positions[currentPageIndex];
@@ -147,7 +148,7 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         
         packsForClassic.Clear();
 
-        currentPageIndex = 0;
+        currentPageIndex = startingScreen - 1;
 
         PageCount = contentContainer.childCount;
 
@@ -202,8 +203,8 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             {
 
                 // Drives the scroll rect to each page in turn and records the content position it
-                // lands on. With one page this divides by zero.
-                scrollRect.horizontalNormalizedPosition = i * (1f / (PageCount - 1));
+                // lands on.
+                scrollRect.horizontalNormalizedPosition = i * (1f / Mathf.Max(1, PageCount - 1));
                     // calculate pages positions
 
                 _positions.Add(contentContainer.localPosition);
@@ -213,16 +214,14 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
 
         // startingScreen is 1-based, so screen 1 maps to normalized position 0.
-        scrollRect.horizontalNormalizedPosition = (startingScreen - 1) * (1f /(PageCount - 1));
+        scrollRect.horizontalNormalizedPosition = (startingScreen - 1) * (1f / Mathf.Max(1, PageCount - 1));
         
         if(startingScreen == 1)
         {
             HidePreviousButton();
         }
 
-        // Compares against PageCount - 1, so with a 1-based startingScreen this matches the
-        // second-to-last page, not the last.
-        if(startingScreen == PageCount - 1)
+        if(startingScreen == PageCount)
         {
             HideNextButton();
         }
@@ -328,16 +327,13 @@ public class LevelScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     #endregion
 
-    /// <summary>
-    /// Searches the _positions field; the positions parameter is never read.
-    /// </summary>
     public Vector3 FindClosestFrom (Vector3 start, List<Vector3> positions)
     {
 
         Vector3 closest = Vector3.zero;
         float distance = Mathf.Infinity;
 
-        foreach (Vector3 position in _positions)
+        foreach (Vector3 position in positions)
         {
 
             if (Vector3.Distance(start, position) < distance)

@@ -125,6 +125,19 @@ public class StartTests
 		Assert.Equal("Play", Engine.ActiveScene);
 		Assert.Equal(61, DataManager.instance.gameplayLevelCount);
 		Assert.Single(ViewManager.instance.GetComponentsInChildren<View>());
+
+		// A map set to open on its second page, whose second page holds thirty levels from 31.
+		Session second = new Session().Dismiss();
+		View packs = ViewManager.instance.views[(int)ViewIndex.LevelPackageView];
+		packs.GetComponentInChildren<LevelScrollView>(true).startingScreen = 2;
+		LevelPage page2 = packs.GetComponentsInChildren<LevelPage>(true)[1];
+		page2.startLevel = 31;
+		page2.levelNum = 30;
+		second.Do("press HomeView OnPlayButtonClick", "wait 1");
+		System.Func<string, Vector2> at = level => GameObject.Find(level).GetComponent<RectTransform>().anchoredPosition;
+		Assert.Equal(at("level31").x, at("level35").x);
+		Assert.Equal(at("level31").y, at("level34").y);
+		Assert.Contains("page5:", second.Do("press LevelScrollView OnNextPageButtonClick", "wait 1", "look"));
 	}
 
 	[Fact]
