@@ -25,7 +25,7 @@ public class TutorialScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHand
     private bool _lerp;
 
     void SetupScrollView () {
-        currentPageIndex = 0;
+        currentPageIndex = startingScreen - 1;
         PageCount = contentContainer.childCount;
 
         scrollRect = gameObject.GetComponent<ScrollRect>();
@@ -59,17 +59,17 @@ public class TutorialScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHand
         {
             for(int i = 0; i < PageCount; ++i)
             {
-                scrollRect.horizontalNormalizedPosition = (float)i / ((float)(PageCount - 1));
+                scrollRect.horizontalNormalizedPosition = (float)i / Mathf.Max(1, PageCount - 1);
                 _positions.Add(contentContainer.localPosition);
                 Debug.LogError ("horizontalNormalizedPosition --> " + scrollRect.horizontalNormalizedPosition + " ==> pos: x = " + contentContainer.localPosition.x);
             }
         }
 
-        scrollRect.horizontalNormalizedPosition = (float)(startingScreen - 1) / (float)(PageCount - 1);
+        scrollRect.horizontalNormalizedPosition = (float)(startingScreen - 1) / Mathf.Max(1, PageCount - 1);
 
         if (startingScreen == 1)
             HidePreviousButton ();
-        if (startingScreen == PageCount - 1)
+        if (startingScreen == PageCount)
             HideNextButton ();
     }
 
@@ -123,6 +123,11 @@ public class TutorialScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHand
                 
                 ToggleNavigationButton ();
             }
+            else
+            {
+                _lerp = true;
+                _lerp_target = _positions[currentPageIndex];
+            }
         }
     }
 
@@ -137,7 +142,7 @@ public class TutorialScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHand
         Vector3 closest = Vector3.zero;
         float distance = Mathf.Infinity;
 
-        foreach (Vector3 position in _positions) {
+        foreach (Vector3 position in positions) {
             if (Vector3.Distance (start, position) < distance) {
                 distance = Vector3.Distance (start, position);
                 closest = position;

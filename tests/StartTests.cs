@@ -141,6 +141,29 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheTutorialViewPagesFromItsStartingScreenAndAShortDragSnapsBack()
+	{
+		Session game = new Session().Dismiss();
+		// Nothing in the code switches to TutorialView; it opens as a scene would, here on its second
+		// of three pages and with swiping on.
+		TutorialScrollView set = ViewManager.instance.views[(int)ViewIndex.TutorialView].GetComponentInChildren<TutorialScrollView>(true);
+		set.startingScreen = 2;
+		set.allowSwipe = true;
+		ViewManager.SwitchView(ViewIndex.TutorialView);
+		game.Do("wait 1", "press TutorialScrollView OnNextPageButtonClick", "wait 1");
+		TutorialScrollView scroll = Object.FindObjectOfType<TutorialScrollView>();
+		Assert.True(scroll.btnPlay.activeSelf);
+		Assert.False(scroll.btnNext.activeSelf);
+
+		Vector3 page = scroll.contentContainer.localPosition;
+		scroll.OnBeginDrag(null);
+		scroll.contentContainer.localPosition = page + new Vector3(-50, 0, 0);
+		scroll.OnEndDrag(null);
+		game.Do("wait 1");
+		Assert.Equal(page, scroll.contentContainer.localPosition);
+	}
+
+	[Fact]
 	public void DialogsBlockTheScreenAndTheLoadingTimeoutSpeaks()
 	{
 		Session game = new Session();
