@@ -57,7 +57,7 @@ public class BasicTutorialDialog : BaseDialog
 		step2ChosenAnim.Reset ();
 
 		step13ChosenAnim.state.SetAnimation (0, "IDLE", true);
-		step2ChosenAnim.state.SetAnimation (0, "IDLE", false);
+		step2ChosenAnim.state.SetAnimation (0, "IDLE", true);
 	}
 
 	public override void Setup (DialogParams _dialogParams)

@@ -191,8 +191,11 @@ public class HomeView : View
 
     public void OnRankingButtonClick()
     {
-        // This handler checks neither open dialogs nor the loading indicator, unlike the other
-        // menu buttons.
+        if (SingletonMono<DialogManager>.instance.isHaveDialog() || SingletonMono<GUIManager>.instance.LoadingIndicator.activeInHierarchy)
+        {
+            return;
+        }
+
         if(showingMoreButton == false) {
             return;
         }

@@ -68,7 +68,6 @@ public class InGameMenuManager : MonoBehaviour
             GUIManager.instance.PlayToHome();
             ViewManager.SwitchView(ViewIndex.LevelPackageView);
         });
-        AudioManager.instance.ButtonPlay();
     }
 
     public void OnButtonSound()

@@ -48,7 +48,6 @@ public class LevelManager : SingletonMono<LevelManager> {
                     // configured map count starts the last configured map instead.
                     if (level && level.GetLevel() <= SingletonMono<DataManager>.instance.curLevel)
                     {
-                        SingletonMono<AudioManager>.instance.ButtonPlay();
                         if (level.GetLevel() <= ConfigManager.configMap.count)
                         {
                             PlayLevel(level.GetLevel());
@@ -65,7 +64,6 @@ public class LevelManager : SingletonMono<LevelManager> {
 
     public void OnButtonHomeClick()
     {
-        SingletonMono<AudioManager>.instance.ButtonPlay();
         SingletonMono<LevelManager>.instance.GoToHomeView();
     }
 
