@@ -81,6 +81,10 @@ public class PirateWitchTutorialDialog : BaseDialog {
 
             SingletonMono<GameManager>.instance.ShowUIControls();
             DialogManager.Hide();
+            if (action != null)
+            {
+                action();
+            }
         }
     }
 

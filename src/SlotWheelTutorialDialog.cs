@@ -99,6 +99,10 @@ public class SlotWheelTutorialDialog : BaseDialog {
         SingletonMono<GameManager>.instance.ShowUIControls();
 
         DialogManager.Hide();
+        if (action != null)
+        {
+            action();
+        }
     }
 
     public void OnClickCloseBtn()

@@ -113,6 +113,10 @@ public class SweetToothTutorialDialog : BaseDialog {
 
             SingletonMono<GameManager>.instance.ShowUIControls();
             DialogManager.Hide();
+            if (action != null)
+            {
+                action();
+            }
         }
     }
 
