@@ -257,6 +257,14 @@ public class LevelTests
 		game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 1");
 		Assert.False(DialogManager.instance.isHaveDialog());
 		Assert.True(GameManager.instance.menuControl.gameObject.activeSelf);
+
+		// A follow-up that a caller hands a tutorial runs once Next closes it.
+		int followed = 0;
+		DialogManager.Show(DialogIndex.PortalTutorialDialog, new BasicOKDialogParam("", () => followed++));
+		game.Do("press PortalTutorialDialog OnClickNextBtn", "wait 1");
+		DialogManager.Show(DialogIndex.BasicTutorial, new BasicOKDialogParam("", () => followed++));
+		game.Do("press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "press BasicTutorial OnClickNextBtn", "wait 1");
+		Assert.Equal(2, followed);
 	}
 
 	[Fact]
@@ -403,5 +411,15 @@ public class LevelTests
 		System.Collections.Generic.List<ResultTile> pair = World.Add<Portal>().ChooseResultTilePortal(open);
 		Assert.Equal(2, pair.Count);
 		Assert.All(pair, cell => Assert.Equal(CiviType.Egyptian, cell.civiTypeResult));
+	}
+
+	[Fact]
+	public void TheReplayButtonFollowsItsInteractableFlag()
+	{
+		World.Fresh();
+		WatchReplayButton replay = World.Add<UnityEngine.UI.Button>().gameObject.AddComponent<WatchReplayButton>();
+		replay.interactable = true;
+		Engine.Run(0.1f);
+		Assert.True(replay.GetComponent<UnityEngine.UI.Button>().interactable);
 	}
 }

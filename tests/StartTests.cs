@@ -68,6 +68,17 @@ public class StartTests
 		string packs = game.Do("press HomeView OnPlayButtonClick", "wait 1", "look");
 		Assert.Contains("txtAllStars: 3", packs);
 
+		// Nothing in the code opens a pack's row; it is opened twice as a pack would, and only once
+		// moves the packs below.
+		LevelPackagesScrollView list = Object.FindObjectOfType<LevelPackagesScrollView>();
+		RectTransform last = list.contentContainer.GetChild(list.contentContainer.childCount - 1).GetComponent<RectTransform>();
+		float y = last.anchoredPosition.y;
+		list.StartCoroutine(list.ExpandContentAtRowIndex(0, 100));
+		game.Do("wait 1");
+		list.StartCoroutine(list.ExpandContentAtRowIndex(0, 100));
+		game.Do("wait 1");
+		Assert.Equal(y - 100, last.anchoredPosition.y);
+
 		string locked = game.Do("press pack_SweetTooth OnClickMe", "wait 1", "look");
 		Assert.Contains("3/" + DataManager.instance.StarNumberToUnlockMechanic(GameMechanic.SweetTooth), locked);
 		game.Do("press MoreStarsDialog OnUnlockButton", "wait 1");
@@ -114,6 +125,42 @@ public class StartTests
 		Assert.Equal("Play", Engine.ActiveScene);
 		Assert.Equal(61, DataManager.instance.gameplayLevelCount);
 		Assert.Single(ViewManager.instance.GetComponentsInChildren<View>());
+
+		// A map set to open on its second page, whose second page holds thirty levels from 31.
+		Session second = new Session().Dismiss();
+		View packs = ViewManager.instance.views[(int)ViewIndex.LevelPackageView];
+		packs.GetComponentInChildren<LevelScrollView>(true).startingScreen = 2;
+		LevelPage page2 = packs.GetComponentsInChildren<LevelPage>(true)[1];
+		page2.startLevel = 31;
+		page2.levelNum = 30;
+		second.Do("press HomeView OnPlayButtonClick", "wait 1");
+		System.Func<string, Vector2> at = level => GameObject.Find(level).GetComponent<RectTransform>().anchoredPosition;
+		Assert.Equal(at("level31").x, at("level35").x);
+		Assert.Equal(at("level31").y, at("level34").y);
+		Assert.Contains("page5:", second.Do("press LevelScrollView OnNextPageButtonClick", "wait 1", "look"));
+	}
+
+	[Fact]
+	public void TheTutorialViewPagesFromItsStartingScreenAndAShortDragSnapsBack()
+	{
+		Session game = new Session().Dismiss();
+		// Nothing in the code switches to TutorialView; it opens as a scene would, here on its second
+		// of three pages and with swiping on.
+		TutorialScrollView set = ViewManager.instance.views[(int)ViewIndex.TutorialView].GetComponentInChildren<TutorialScrollView>(true);
+		set.startingScreen = 2;
+		set.allowSwipe = true;
+		ViewManager.SwitchView(ViewIndex.TutorialView);
+		game.Do("wait 1", "press TutorialScrollView OnNextPageButtonClick", "wait 1");
+		TutorialScrollView scroll = Object.FindObjectOfType<TutorialScrollView>();
+		Assert.True(scroll.btnPlay.activeSelf);
+		Assert.False(scroll.btnNext.activeSelf);
+
+		Vector3 page = scroll.contentContainer.localPosition;
+		scroll.OnBeginDrag(null);
+		scroll.contentContainer.localPosition = page + new Vector3(-50, 0, 0);
+		scroll.OnEndDrag(null);
+		game.Do("wait 1");
+		Assert.Equal(page, scroll.contentContainer.localPosition);
 	}
 
 	[Fact]
