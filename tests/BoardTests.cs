@@ -23,6 +23,13 @@ public class BoardTests
 		Assert.Equal(size, cells.Select(c => region(c.x, c.y)).Distinct().Count());
 	}
 
+	/// <summary>TileManager's board for the chosen level: its solution, regions and hints.</summary>
+	static List<List<SudokuTile>> GenerateNextLevel(TileManager tiles)
+	{
+		return (List<List<SudokuTile>>)typeof(TileManager)
+			.GetMethod("GenerateNextLevel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tiles, null);
+	}
+
 	[Theory]
 	[InlineData(1, 3)]
 	[InlineData(6, 4)]
@@ -38,8 +45,7 @@ public class BoardTests
 		data.curLevelRecord = ConfigManager.configMap.GetConfigBoardRecordByID(level);
 		Assert.Equal(size, data.currentBoardSize);
 
-		List<List<SudokuTile>> board = (List<List<SudokuTile>>)typeof(TileManager)
-			.GetMethod("GenerateNextLevel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tiles, null);
+		List<List<SudokuTile>> board = GenerateNextLevel(tiles);
 
 		Assert.Equal(size, board.Count);
 		AssertSolved(size, (x, y) => board[x][y].value, (x, y) => (int)board[x][y].uniqueType);
@@ -61,8 +67,7 @@ public class BoardTests
 		data.SaveStoryLevelRule(GameMechanic.SweetTooth, 32, rule);
 		for (int i = 0; i < 30; i++)
 		{
-			List<List<SudokuTile>> board = (List<List<SudokuTile>>)typeof(TileManager)
-				.GetMethod("GenerateNextLevel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tiles, null);
+			List<List<SudokuTile>> board = GenerateNextLevel(tiles);
 			AssertSolved(5, (x, y) => board[x][y].value, (x, y) => (int)board[x][y].uniqueType);
 		}
 	}

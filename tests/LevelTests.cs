@@ -94,15 +94,14 @@ public class LevelTests
 	public void RightCandiesScoreAndReachTheExperienceBarAWrongOneCostsAStar()
 	{
 		Session game = Start(GameMechanic.Classic, 6, () => PlayerPrefs.SetString(ExperienceManager.EXPERIENCE_KEY, "995"));
-		// A cell whose row, column and region each keep another empty cell: placing it completes nothing.
-		ResultTile lone = Open().First(c => Groups.All(same => Open().Any(o => o != c && same(o, c))));
+		ResultTile lone = Lone();
 		Place(game, lone, lone.civiTypeResult);
 		Assert.Contains("score 10   stars 3", game.Do("wait 1", "look"));
 		Assert.Equal("1005", PlayerPrefs.GetString(ExperienceManager.EXPERIENCE_KEY));
 		Assert.Equal("1", ExperienceManager.instance.levelText.text);
 		Assert.Equal("Level Up!", ExperienceManager.instance.levelUpText.text);
 		// The bar now spans level 1 to level 2: 1100 more experience.
-		lone = Open().First(c => Groups.All(same => Open().Any(o => o != c && same(o, c))));
+		lone = Lone();
 		Place(game, lone, lone.civiTypeResult);
 		game.Do("wait 1");
 		Assert.Equal(ExperienceManager.instance.startBarScale + 10 * (1 - ExperienceManager.instance.startBarScale) / 1100, ExperienceManager.instance.expBar.localScale.y, 5);
@@ -116,6 +115,12 @@ public class LevelTests
 		Assert.True(GameManager.instance.starControl.GetChild(5).gameObject.activeSelf);
 		game.Do("press TutorialOKDialog OnButtonOK", "wait 1");
 		Assert.Equal(GameState.Playing, GameManager.instance.gameState);
+	}
+
+	/// <summary>A cell whose row, column and region each keep another empty cell: placing it completes nothing.</summary>
+	static ResultTile Lone()
+	{
+		return Open().First(c => Groups.All(same => Open().Any(o => o != c && same(o, c))));
 	}
 
 	static void LoseAllStars(Session game)
