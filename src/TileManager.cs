@@ -800,18 +800,18 @@ public class TileManager : SingletonMono<TileManager>
                     break;
                 case 2:
                     ShowComboScore(rule1match, extraScore, true);
-                    yield return new WaitForSeconds(1.1f);
+                    yield return new WaitForSeconds(GameConfig.DISPLAY_COMBO_SCORE_TIME);
                     ShowComboScore(rule2match, extraScore, true);
                     break;
                 case 3:
                     ShowComboScore(rule1match, extraScore, true);
-                    yield return new WaitForSeconds(1.1f);
+                    yield return new WaitForSeconds(GameConfig.DISPLAY_COMBO_SCORE_TIME);
                     ShowComboScore(rule2match, extraScore, true);
-                    yield return new WaitForSeconds(1.1f);
+                    yield return new WaitForSeconds(GameConfig.DISPLAY_COMBO_SCORE_TIME);
                     ShowComboScore(rule3match, extraScore, true);
                     break;
             }
-            yield return new WaitForSeconds(1.1f);
+            yield return new WaitForSeconds(GameConfig.DISPLAY_COMBO_SCORE_TIME);
             GameManager.instance.lockBoard = false;
         }
         yield return null;
