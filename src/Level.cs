@@ -23,7 +23,7 @@ public class Level : MonoBehaviour
     /// </summary>
     public void Unlock(int star)
     {
-        if (star == -1)
+        if (star == Const.LEVEL_LOCK)
         {
             return;
         }
