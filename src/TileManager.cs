@@ -215,8 +215,7 @@ public class TileManager : SingletonMono<TileManager>
     /// <param name="foodType">Food type.</param>
     public Civilization CreateCivic(CiviType foodType)
     {
-        Civilization food = Instantiate(dicFood[foodType]);
-        return food;
+        return Instantiate(dicFood[foodType]);
     }
 
     public Civilization CreateCivic(CiviType foodType, Location location)
@@ -496,30 +495,26 @@ public class TileManager : SingletonMono<TileManager>
 
     public List<ResultTile> GetResultTileByCiviType(CiviType type)
     {
-        List<ResultTile> result = resulltData.FindAll(x => x.civiTypeResult == type && !x.isFill);
-        return result;
+        return resulltData.FindAll(x => x.civiTypeResult == type && !x.isFill);
     }
 
     public List<ResultTile> GetResultTileEmpty(bool ignoreReference = false)
     {
         if (ignoreReference)
         {
-            List<ResultTile> result = resulltData.FindAll(x => !x.isFillOrLock);
-            return result;
+            return resulltData.FindAll(x => !x.isFillOrLock);
         }
         else
         {
             // Unless ignoreReference is set, empty cells that already hold a support or obstacle
             // reference are excluded.
-            List<ResultTile> result = resulltData.FindAll(x => !x.isFillOrLock && !(x.tileReference));
-            return result;
+            return resulltData.FindAll(x => !x.isFillOrLock && !(x.tileReference));
         }
     }
 
     public List<ResultTile> GetFilledResultTilesByCiviType(CiviType type)
     {
-        List<ResultTile> result = resulltData.FindAll(x => x.civiTypeResult == type && x.isFill);
-        return result;
+        return resulltData.FindAll(x => x.civiTypeResult == type && x.isFill);
     }
 
     public ResultTile GetResultTileByLocation(Location location)

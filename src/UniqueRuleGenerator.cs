@@ -80,8 +80,7 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
             var list = new List<int>();
             for (int j = 0; j < ROW_NUM; j++)
             {
-                int value = 0;
-                list.Add(value);
+                list.Add(0);
             }
             mainBoard.Add(list);
         }
@@ -378,8 +377,7 @@ public class UniqueRuleGenerator : Singleton<UniqueRuleGenerator> {
     /// </summary>
     public void ApplyRuleForMechanicMode(List<List<SudokuTile>> list, string rule)
     {
-        string ruleSet = rule;
-        string[] ruleSets = ruleSet.Split('|');
+        string[] ruleSets = rule.Split('|');
         int length = ruleSets.Length;
         for (int i = 0; i < length; i++)
         {
