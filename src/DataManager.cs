@@ -610,20 +610,20 @@ public class DataManager : SingletonMono<DataManager>
     /// </summary>
     public int PlayedLevelNumberOfMechanic(GameMechanic mechanic)
     {
-        int num = 1;
+        int level = 1;
         while (true)
         {
-            if (GetStarStoryLevel(mechanic, num) > 0)
+            if (GetStarStoryLevel(mechanic, level) > 0)
             {
-                num++;
+                level++;
             }
             else
             {
                 break;
             }
         }
-        Debug.LogError("PlayedLevelOfMechanic " + mechanic.ToString() + " : " + num);
-        return num;
+        Debug.LogError("PlayedLevelOfMechanic " + mechanic.ToString() + " : " + level);
+        return level;
     }
 
     public bool CanPlayRandomMode
