@@ -130,8 +130,8 @@ public class SlotWheel : Support
     /// type still has an unfound tile.
     /// </summary>
     private bool CheckIfCanChooseCiviType(CiviType type){
-        int num = TileManager.instance.GetFilledResultTilesByCiviType(type).Count;
-        return num<DataManager.instance.currentBoardSize;
+        int filledCount = TileManager.instance.GetFilledResultTilesByCiviType(type).Count;
+        return filledCount<DataManager.instance.currentBoardSize;
     }
 
     private void FindValidCandies()
