@@ -89,15 +89,15 @@ public class MagicBubble : Support
             listAvailable[0].tileReference = this;
             rightValue = true;
 
-            // temp counts the decoys still to make, so bubbleNumber 1 makes none.
-            int temp = bubbleNumber - 1;
-            for (int i = 1; i < listAvailable.Count && temp > 0; i++)
+            // decoysLeft counts the decoys still to make, so bubbleNumber 1 makes none.
+            int decoysLeft = bubbleNumber - 1;
+            for (int i = 1; i < listAvailable.Count && decoysLeft > 0; i++)
             {
                 MagicBubble mb = SingletonMono<TileManager>.instance.CreateSupport<MagicBubble>(SupportType.MagicBubble);
                 mb.SetupMagicBubbleDependent(listAvailable[i], this);
                 dependents.Add(mb);                
-                temp--;
-                if (temp == 0)
+                decoysLeft--;
+                if (decoysLeft == 0)
                     break;
             }
         }
