@@ -62,8 +62,8 @@ public class GameOver : View {
         CountLabel.text = string.Empty;
     }
     public void OnButtonReplay() {
-        string mechanic = SingletonMono<DataManager>.instance.PlayingRandomMode?KPIElement.PlayRandomMode.ToString():string.Empty;
-        SingletonMono<KPIManager>.instance.CallLogAction(mechanic + SingletonMono<DataManager>.instance.curMechanic.ToString() + "_" + KPIElement.RetryLevel.ToString() + SingletonMono<DataManager>.instance.curLevelChoose.ToString());
+        string modePrefix = SingletonMono<DataManager>.instance.PlayingRandomMode?KPIElement.PlayRandomMode.ToString():string.Empty;
+        SingletonMono<KPIManager>.instance.CallLogAction(modePrefix + SingletonMono<DataManager>.instance.curMechanic.ToString() + "_" + KPIElement.RetryLevel.ToString() + SingletonMono<DataManager>.instance.curLevelChoose.ToString());
         StopCountDown();
         SingletonMono<AudioManager>.instance.ButtonPlay();
         ViewManager.SwitchView(ViewIndex.EmptyView, delegate() {
