@@ -88,7 +88,7 @@ public class AudioManager : SingletonMono<AudioManager>
         if (soundVolume == 0)
             return;
         
-        GameObject obj = Object.Instantiate(matchComboSound) as GameObject;
+        GameObject obj = Object.Instantiate(matchComboSound);
         obj.GetComponent<AudioSource>().volume = soundVolume;
         obj.GetComponent<AudioSource>().Play();
 

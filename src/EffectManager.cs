@@ -24,6 +24,6 @@ public class EffectManager : SingletonMono<EffectManager>
     public GameObject CreateEffect(EffectType type)
     {
         // Throws KeyNotFoundException for an effect type that LoadEffect did not add.
-        return Instantiate(dicEffect[type], Vector3.zero, Quaternion.identity) as GameObject;
+        return Instantiate(dicEffect[type], Vector3.zero, Quaternion.identity);
     }
 }

@@ -34,7 +34,7 @@ public class ExperienceManager : SingletonMono<ExperienceManager>
 		// gives level 2 and anything under 1000 gives 0.
 		for (int i = 1; i < int.MaxValue; i++)
 		{
-			expAtLevel = (long)ExpAtLevel(i);
+			expAtLevel = ExpAtLevel(i);
 
 			if (score < expAtLevel) {
 				level = i - 1;

@@ -81,7 +81,7 @@ public class PirateWitch : Support
     void showTreasureEffect(Vector3 pos)
     {
         AudioSource.PlayClipAtPoint(treauseFoundSound, Vector3.zero, AudioManager.instance.soundVolume);
-        GameObject effect = (GameObject)Instantiate(treasureEffectPrefab, pos, Quaternion.identity);
+        GameObject effect = Instantiate(treasureEffectPrefab, pos, Quaternion.identity);
         Vector3 treasurePosition = new Vector3(1.5f, 3.7f * GUIManager.screenScale, pos.z);
         // Runs ShowTreasureCompleted on this object when the 0.5 second move ends. The effect is
         // destroyed at 0.6 seconds, just after it arrives.

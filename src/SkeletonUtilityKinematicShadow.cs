@@ -14,7 +14,7 @@ public class SkeletonUtilityKinematicShadow : MonoBehaviour {
 	public bool hideShadow = true; //Hides the shadow GameObject in the hierarchy.
 
 	void Start () {
-		shadowRoot = (GameObject)Instantiate(gameObject);
+		shadowRoot = Instantiate(gameObject);
 
 		if(hideShadow){
 			shadowRoot.hideFlags = HideFlags.HideInHierarchy;
