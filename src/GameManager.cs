@@ -191,9 +191,9 @@ public class GameManager : SingletonMono<GameManager>
 					// In Classic, only levels 4, 10 and 22 introduce a new element. These must
 					// match the gameplayLevelCount checks in ShowMechanicTutorial, or no dialog
 					// appears even though the controls get hidden.
-					if (SingletonMono<DataManager>.instance.curLevelChoose == 4|| 
-					    SingletonMono<DataManager>.instance.curLevelChoose == 10 ||
-					    SingletonMono<DataManager>.instance.curLevelChoose == 22) {
+					if (SingletonMono<DataManager>.instance.curLevelChoose == TutorialConst.LEVEL_SHOW_ICE_TUTORIAL || 
+					    SingletonMono<DataManager>.instance.curLevelChoose == TutorialConst.LEVEL_SHOW_PORTAL_TUTORIAL ||
+					    SingletonMono<DataManager>.instance.curLevelChoose == TutorialConst.LEVEL_SHOW_GLOBE_TUTORIAL) {
 						ShowMechanicTutorial();
 					}
 				} else {
@@ -327,15 +327,15 @@ public class GameManager : SingletonMono<GameManager>
             }
             else
             {
-                if (SingletonMono<DataManager>.instance.gameplayLevelCount == 4)
+                if (SingletonMono<DataManager>.instance.gameplayLevelCount == TutorialConst.LEVEL_SHOW_ICE_TUTORIAL)
                 {
                     DialogManager.Show(DialogIndex.IceCubeTutorialDialog, new BasicOKDialogParam(LocalizationManager.StringForKey("The number on each ice cube indicates how many moves left till it melts.")));
                 }
-                else if (SingletonMono<DataManager>.instance.gameplayLevelCount == 10)
+                else if (SingletonMono<DataManager>.instance.gameplayLevelCount == TutorialConst.LEVEL_SHOW_PORTAL_TUTORIAL)
                 {
                     DialogManager.Show(DialogIndex.PortalTutorialDialog, new BasicOKDialogParam(LocalizationManager.StringForKey("Place a candy inside the portal to duplicate it.")));
                 }
-                else if (SingletonMono<DataManager>.instance.gameplayLevelCount == 22)
+                else if (SingletonMono<DataManager>.instance.gameplayLevelCount == TutorialConst.LEVEL_SHOW_GLOBE_TUTORIAL)
                 {
                     DialogManager.Show(DialogIndex.MagicGlobeTutorialDialog, new BasicOKDialogParam(LocalizationManager.StringForKey("Magic globes indicate the position of a particular candy on the table.")));
                 }
