@@ -230,7 +230,7 @@ public class GameManager : SingletonMono<GameManager>
         {
         // Level 79 asks for a rating. Level 7 shows the invite view only if no invite time has
         // ever been stored. Other levels above 7 show it again at most once per 23-hour window.
-        case 79:
+        case GameConfig.LEVEL_SHOW_RATE_US_DIALOG:
             DialogManager.Show(DialogIndex.RateUsDialog, new ConfirmationKDialogParam(
                 LocalizationManager.StringForKey("Rate us on Appstore?"),
                 string.Empty,
@@ -240,7 +240,7 @@ public class GameManager : SingletonMono<GameManager>
                     Application.OpenURL("https://itunes.apple.com/us/app/sugar-land-sudoku-quest/idYOUR_APP_ID?ls=1&mt=8");
                 }));
             break;
-        case 7:
+        case GameConfig.LEVEL_SHOW_INVITE_FRIEND_DIALOG:
             if (SingletonMono<UserManager>.instance.UserLoggedin)
             {
                 if (!PlayerPrefs.HasKey("SHOW_INVITE_FRIENDS_TIME_IN_DAY_KEY"))
@@ -264,7 +264,7 @@ public class GameManager : SingletonMono<GameManager>
                 }
                 else
                 {
-                    if (SingletonMono<DataManager>.instance.gameplayLevelCount > 7)
+                    if (SingletonMono<DataManager>.instance.gameplayLevelCount > GameConfig.LEVEL_SHOW_INVITE_FRIEND_DIALOG)
                     {
                         CheckIfShowInviteFriendsDialog();
                         ViewManager.SwitchView(ViewIndex.InviteFriendView);
@@ -297,7 +297,7 @@ public class GameManager : SingletonMono<GameManager>
             double oldTime = double.Parse(currentTimeInStr);
             double timeSpan = currentTime - oldTime;
             double hourSpan = 60 * 60 * 1;
-            if ((timeSpan / hourSpan) > 23)
+            if ((timeSpan / hourSpan) > GameConfig.TIME_TO_SHOW_INVITE_FRIEND_DIALOG)
             {
                 PlayerPrefs.SetString("SHOW_INVITE_FRIENDS_TIME_IN_DAY_KEY", currentTime.ToString());
                 PlayerPrefs.Save();
