@@ -356,7 +356,7 @@ public class DataManager : SingletonMono<DataManager>
                 for (int levelIdx = 1; levelIdx <= baseNumberOfLevel; levelIdx++)
                 {
                     int starNum = GetStarStoryLevel(curMechanic, levelIdx);
-                    if (starNum == -1) continue; // Is not existed!
+                    if (starNum == Const.LEVEL_LOCK) continue; // Is not existed!
                     NumberOfStarsEarned += starNum;
                 }
             return NumberOfStarsEarned;
@@ -411,7 +411,7 @@ public class DataManager : SingletonMono<DataManager>
             // Unlocks the next level by writing 0 stars, and only when it has no entry yet; -1
             // means locked or not played. The call passes false, so the chain stops after one
             // step.
-            if (GetStarStoryLevel(mechanic, level + 1) == -1)
+            if (GetStarStoryLevel(mechanic, level + 1) == Const.LEVEL_LOCK)
             {
                 SaveStoryLevel(mechanic, level + 1, 0, false);
             }
@@ -428,7 +428,7 @@ public class DataManager : SingletonMono<DataManager>
         }
         else
         {
-            return PlayerPrefs.GetInt(mechanic.ToString() + "_starLevel" + level, -1);
+            return PlayerPrefs.GetInt(mechanic.ToString() + "_starLevel" + level, Const.LEVEL_LOCK);
         }
     }
 
