@@ -593,10 +593,10 @@ public class DataManager : SingletonMono<DataManager>
     {
         get
         {
-            int levelBase = 160;
+            int levelBase = MechanicSheetManager.MAX_LEVEL_FOR_NORMAL_MECHANIC;
             if (curMechanic == GameMechanic.Classic)
             {
-                levelBase = 200;
+                levelBase = MechanicSheetManager.MAX_LEVEL_FOR_CLASSIC_MECHANIC;
             }
 
             return levelBase;
@@ -665,11 +665,11 @@ public class DataManager : SingletonMono<DataManager>
 
         Debug.LogError("-----> curLevel of mechanic " + mechanic.ToString() + " : " + gameplayLevelCount);
 
-        int baseNum = 160;
+        int baseNum = MechanicSheetManager.MAX_LEVEL_FOR_NORMAL_MECHANIC;
 
         if (mechanic == GameMechanic.Classic)
         {
-            baseNum = 200;
+            baseNum = MechanicSheetManager.MAX_LEVEL_FOR_CLASSIC_MECHANIC;
         }
 
         int levelID = gameplayLevelCount;
