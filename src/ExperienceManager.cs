@@ -50,9 +50,9 @@ public class ExperienceManager : SingletonMono<ExperienceManager>
 
 		for (int i = 1; i <= level; i++) {
 			if (i == 1) {
-				result = 1000;
+				result = GameConfig.MIN_EXP;
 			} else {
-				result += 1.1f * result;
+				result += GameConfig.EXP_FACTOR * result;
 			}
 		}
 
@@ -109,7 +109,7 @@ public class ExperienceManager : SingletonMono<ExperienceManager>
 	{
         // Spreads the bar's remaining scale and the top bar's travel across the span to the next
         // level, 1.1 times the current level's threshold, as DetermineCurrentEXPLevel does.
-        long d = (long)Mathf.Round(1.1f * ExpAtLevel(ExpLevel));
+        long d = (long)Mathf.Round(GameConfig.EXP_FACTOR * ExpAtLevel(ExpLevel));
         barScaleStep = (1f - startBarScale) / d;
         topBarYStep = (maxTopBarY - startTopBarY) / d;
 	}
@@ -166,10 +166,10 @@ public class ExperienceManager : SingletonMono<ExperienceManager>
 
         // Level 0 uses a 1000 span; higher levels use 1.1 times that level's threshold, e.g. level
         // 1 spans 1100.
-        float nextLevelExp = 1000f;
+        float nextLevelExp = GameConfig.MIN_EXP;
 		if (level > 0)
 		{
-			nextLevelExp = 1.1f * curLvExp;
+			nextLevelExp = GameConfig.EXP_FACTOR * curLvExp;
 		}
 
 		barScaleStep = (1 - startBarScale) / nextLevelExp;
