@@ -356,7 +356,7 @@ public class DataManager : SingletonMono<DataManager>
                 for (int levelIdx = 1; levelIdx <= baseNumberOfLevel; levelIdx++)
                 {
                     int starNum = GetStarStoryLevel(curMechanic, levelIdx);
-                    if (starNum == -1) continue; // Is not existed!
+                    if (starNum == Const.LEVEL_LOCK) continue; // Is not existed!
                     NumberOfStarsEarned += starNum;
                 }
             return NumberOfStarsEarned;
@@ -411,7 +411,7 @@ public class DataManager : SingletonMono<DataManager>
             // Unlocks the next level by writing 0 stars, and only when it has no entry yet; -1
             // means locked or not played. The call passes false, so the chain stops after one
             // step.
-            if (GetStarStoryLevel(mechanic, level + 1) == -1)
+            if (GetStarStoryLevel(mechanic, level + 1) == Const.LEVEL_LOCK)
             {
                 SaveStoryLevel(mechanic, level + 1, 0, false);
             }
@@ -428,7 +428,7 @@ public class DataManager : SingletonMono<DataManager>
         }
         else
         {
-            return PlayerPrefs.GetInt(mechanic.ToString() + "_starLevel" + level, -1);
+            return PlayerPrefs.GetInt(mechanic.ToString() + "_starLevel" + level, Const.LEVEL_LOCK);
         }
     }
 
@@ -593,10 +593,10 @@ public class DataManager : SingletonMono<DataManager>
     {
         get
         {
-            int levelBase = 160;
+            int levelBase = MechanicSheetManager.MAX_LEVEL_FOR_NORMAL_MECHANIC;
             if (curMechanic == GameMechanic.Classic)
             {
-                levelBase = 200;
+                levelBase = MechanicSheetManager.MAX_LEVEL_FOR_CLASSIC_MECHANIC;
             }
 
             return levelBase;
@@ -610,20 +610,20 @@ public class DataManager : SingletonMono<DataManager>
     /// </summary>
     public int PlayedLevelNumberOfMechanic(GameMechanic mechanic)
     {
-        int num = 1;
+        int level = 1;
         while (true)
         {
-            if (GetStarStoryLevel(mechanic, num) > 0)
+            if (GetStarStoryLevel(mechanic, level) > 0)
             {
-                num++;
+                level++;
             }
             else
             {
                 break;
             }
         }
-        Debug.LogError("PlayedLevelOfMechanic " + mechanic.ToString() + " : " + num);
-        return num;
+        Debug.LogError("PlayedLevelOfMechanic " + mechanic.ToString() + " : " + level);
+        return level;
     }
 
     public bool CanPlayRandomMode
@@ -665,11 +665,11 @@ public class DataManager : SingletonMono<DataManager>
 
         Debug.LogError("-----> curLevel of mechanic " + mechanic.ToString() + " : " + gameplayLevelCount);
 
-        int baseNum = 160;
+        int baseNum = MechanicSheetManager.MAX_LEVEL_FOR_NORMAL_MECHANIC;
 
         if (mechanic == GameMechanic.Classic)
         {
-            baseNum = 200;
+            baseNum = MechanicSheetManager.MAX_LEVEL_FOR_CLASSIC_MECHANIC;
         }
 
         int levelID = gameplayLevelCount;
