@@ -53,12 +53,12 @@ public class HTTPRequest : MonoBehaviour {
             Debug.LogError("Error: " + request.error);
 
             requestHandler.errorMessage = request.error;
-            requestHandler.respondCode = 404;
+            requestHandler.respondCode = HTTPErrorCode.FAILED;
             requestHandler.Failed(request.error);
         }
         else
         {
-            requestHandler.respondCode = 200;
+            requestHandler.respondCode = HTTPErrorCode.OK;
             requestHandler.respondByteArray = request.bytes;
             requestHandler.respondText = request.text;
             requestHandler.Success();
