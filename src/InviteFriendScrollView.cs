@@ -161,7 +161,7 @@ public class InviteFriendScrollView : MonoBehaviour {
         {
             SingletonMono<UserManager>.instance.OnGetInvitableFriendsFinished += new UserManager.InvitFriendsHandler(GetInvitableFriendsFinished);
             // this is the invite friend
-            SingletonMono<UserManager>.instance.GetInvitableFriends(100, 0);
+            SingletonMono<UserManager>.instance.GetInvitableFriends(GameConfig.INVITE_FRIEND_COUNT, 0);
         }
         else
         {
@@ -287,8 +287,8 @@ public class InviteFriendScrollView : MonoBehaviour {
         int friendsCount = list.Count;
         // Page n covers indices n*50 up to n*50+49, clamped to the list size; page 2 of 120
         // friends is 100..119.
-        int startIndex = currentPage * 50;
-        int endIndex = startIndex + 50;
+        int startIndex = currentPage * GameConfig.PAGING_COUNT;
+        int endIndex = startIndex + GameConfig.PAGING_COUNT;
         if (endIndex > friendsCount)
         {
             endIndex = friendsCount;
@@ -312,7 +312,7 @@ public class InviteFriendScrollView : MonoBehaviour {
         {
             LoadFriendsListWithCurrentPage(SingletonMono<UserManager>.instance.friendList);
         }
-        ShowScrollViewWithData(activeList, currentPage * 50);
+        ShowScrollViewWithData(activeList, currentPage * GameConfig.PAGING_COUNT);
     }
 
     public void OnScrollviewChangeOffset(Vector2 pos)

@@ -113,9 +113,9 @@ public class InviteFriendView : View
         // from a random start; for 55 selected the start is 0..14, so at most index 53 is used.
         int count = SingletonMono<UserManager>.instance.invitedFriendList.Count;
 
-        if (count > 40) {
-            randomFrom = count - 40;
-            count = 40;
+        if (count > GameConfig.MAX_INVITABLE_FRIEND_COUNT) {
+            randomFrom = count - GameConfig.MAX_INVITABLE_FRIEND_COUNT;
+            count = GameConfig.MAX_INVITABLE_FRIEND_COUNT;
         }
 
         int index = 0;

@@ -266,11 +266,11 @@ public class UserManager : SingletonMono<UserManager>
 		// per session, or again after a logout clears it.
 		if (FriendIds.Length == 0)
 		{
-			GetFriendsList(100);
+			GetFriendsList(GameConfig.FRIENDS_COUNT);
 		}
 		if (friendList == null)
 		{
-			GetInvitableFriends(100, 0);
+			GetInvitableFriends(GameConfig.INVITE_FRIEND_COUNT, 0);
 		}
 		GameService service = new GameService();
 		// The server reply decides whether local progress is uploaded or replaced by the server
@@ -668,11 +668,11 @@ public class UserManager : SingletonMono<UserManager>
 			SaveUserProfile(PlayerProfile);
 			if (FriendIds.Length == 0)
 			{
-				GetFriendsList(100);
+				GetFriendsList(GameConfig.FRIENDS_COUNT);
 			}
 			if (friendList == null)
 			{
-				GetInvitableFriends(100, 0);
+				GetInvitableFriends(GameConfig.INVITE_FRIEND_COUNT, 0);
 			}
 			GameService service = new GameService();
 			StartCoroutine(service.CheckIDMethod(PlayerProfile.ProfileId, Platform.fb.ToString(), response =>
