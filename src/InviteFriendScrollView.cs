@@ -111,7 +111,7 @@ public class InviteFriendScrollView : MonoBehaviour {
 
             bool isChecked = SingletonMono<UserManager>.instance.invitedFriendList.Contains(profileData);
 
-            GameObject listItemObj = (GameObject)Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
+            GameObject listItemObj = Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
             listItemObj.transform.parent = grid;
             listItemObj.transform.localScale = Vector3.one;
             listItemObj.GetComponent<RectTransform>().sizeDelta = new Vector2(lstItemWidth, lstItemHeight);

@@ -92,7 +92,7 @@ public class LeaderBoardScrollView : MonoBehaviour
 		for (int i = 0; i < numRow; i ++)
 		{
 			RankingInfo row = lstData[i];
-			GameObject rowObj = (GameObject)Instantiate (
+			GameObject rowObj = Instantiate (
 				rowPrefab, 
 				Vector3.zero, 
 				Quaternion.identity);

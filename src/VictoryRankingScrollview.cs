@@ -83,7 +83,7 @@ public class VictoryRankingScrollview : MonoBehaviour {
         
         for (int i = 0; i < count; i++){
             RankingInfo data = lstData[i];
-            GameObject row = (GameObject)GameObject.Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
+            GameObject row = GameObject.Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
             row.transform.parent = grid;
             row.transform.localScale = Vector3.one;
 
