@@ -159,8 +159,7 @@ public class EAdManager : MonoBehaviour
 
 	private AdRequest createAdRequest ()
 	{
-		AdRequest request = new AdRequest.Builder ().Build ();
-		return request;
+		return new AdRequest.Builder ().Build ();
 	}
 
 	// Request Reward Based Video Ad

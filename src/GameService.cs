@@ -61,8 +61,7 @@ public class GameService
 					NetworkError (ErrorCodes.ERROR_INTERNET_CONNECTION);
                 }
                 else {
-                    DialogParams param1 = new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null);
-                    DialogManager.Show(DialogIndex.BaseOK, param1);
+                    DialogManager.Show(DialogIndex.BaseOK, new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null));
                 }
             }
         }
@@ -140,8 +139,7 @@ public class GameService
                 }
                 else
                 {
-                    DialogParams param1 = new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null);
-                    DialogManager.Show(DialogIndex.BaseOK, param1);
+                    DialogManager.Show(DialogIndex.BaseOK, new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null));
                 }
             }
         }
@@ -621,8 +619,7 @@ public class GameService
                 }
                 else
                 {
-                    DialogParams param1 = new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null);
-                    DialogManager.Show(DialogIndex.BaseOK, param1);
+                    DialogManager.Show(DialogIndex.BaseOK, new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null));
                 }
             }
         }
@@ -727,8 +724,7 @@ public class GameService
                 }
                 else
                 {
-                    DialogParams param1 = new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null);
-                    DialogManager.Show(DialogIndex.BaseOK, param1);
+                    DialogManager.Show(DialogIndex.BaseOK, new BasicOKDialogParam(LocalizationManager.StringForKey("Connect to server failed!"), null));
                 }
             }
         }
@@ -748,17 +744,16 @@ public class GameService
 
             // Params
             string fbID = (UserManager.PlayerProfile == null) ? "0" : UserManager.PlayerProfile.ProfileId;
-            string token = notifToken;
             Dictionary<string, string> p = new Dictionary<string, string>();
             p.Add("key", API_KEY);
             p.Add("id", SingletonMono<KPIManager>.instance.kpiID);
-            p.Add("notification_token", token);
+            p.Add("notification_token", notifToken);
             p.Add("token", string.Empty);
 
             // Get string
             string param = ServiceUtils.PostSerialize(p);
 
-            Debug.LogError("SaveiOSTokenMethod params --> fbID: " + fbID + " ; token: " + token);
+            Debug.LogError("SaveiOSTokenMethod params --> fbID: " + fbID + " ; token: " + notifToken);
 
             // Form
             WWWForm form = new WWWForm();
