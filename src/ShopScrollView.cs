@@ -23,7 +23,7 @@ public class ShopScrollView : MonoBehaviour {
         rowCount = contentContainer.childCount;
         int initialPosX = 0;
 		
-        int posX = 0;
+        int posY = 0;
         // loop through rows
 		contentContainer.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 		
@@ -34,8 +34,8 @@ public class ShopScrollView : MonoBehaviour {
 			
 			
 			// Row i sits at y = -i * rowHeight, e.g. row 2 at 200 lands at -400.
-			posX = - i * rowHeight;
-            rectTransform.anchoredPosition = new Vector2(marginX, posX);
+			posY = - i * rowHeight;
+            rectTransform.anchoredPosition = new Vector2(marginX, posY);
             rectTransform.sizeDelta = new Vector2(rowWidth, rowHeight);
 
         }
