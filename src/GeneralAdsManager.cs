@@ -30,10 +30,10 @@ public class GeneralAdsManager : EAdManager
         AppLovin.SetSdkKey("YOUR_APPLOVIN_SDK_KEY");
         AppLovin.InitializeSdk();
 
-        this.PrepareEad(callback =>
+        this.PrepareEad(prepared =>
         {
-            Debug.Log("Preparation finished"+callback);
-            if (callback)
+            Debug.Log("Preparation finished"+prepared);
+            if (prepared)
             {
                 this.RequestInterstitial();
                 
