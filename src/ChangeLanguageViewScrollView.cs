@@ -59,7 +59,7 @@ public class ChangeLanguageViewScrollView : MonoBehaviour {
 		int totalVisibleRow = 11; 
 		for (int i = 1; i <=totalVisibleRow; i++) {
 
-			GameObject tempRow = (GameObject)GameObject.Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
+			GameObject tempRow = GameObject.Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);
 			tempRow.transform.parent = grid;
 			tempRow.transform.localScale =Vector3.one;
 			

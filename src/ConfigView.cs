@@ -79,8 +79,8 @@ public class ConfigView : View
             for (int y = 0; y < size; y++)
             {
                 position[x, y] = new Position();
-                position[x,y].x = ((float)(x * WHTitle.x + WHTitle.x / 2 - WHScreen.x / 2)) / 100;
-                position[x,y].y = ((float)(y * WHTitle.y + WHTitle.y / 2 - WHScreen.y / 2)) / 100;
+                position[x,y].x = (x * WHTitle.x + WHTitle.x / 2 - WHScreen.x / 2) / 100;
+                position[x,y].y = (y * WHTitle.y + WHTitle.y / 2 - WHScreen.y / 2) / 100;
             }
         }
         // Shifts the pool so a board smaller than the screen is centred: size 4 with 100 tiles on
@@ -363,7 +363,7 @@ public class ConfigView : View
 
     private ConfigTile SpawnTile(UniqueType type)
     {
-        ConfigTile tile = ((Transform)tilePool.Spawn(tileBase.transform)).GetComponent<ConfigTile>();
+        ConfigTile tile = tilePool.Spawn(tileBase.transform).GetComponent<ConfigTile>();
         tile.background.spriteName = type.ToString();
         return tile;
     }

@@ -179,7 +179,7 @@ public class LevelManager : SingletonMono<LevelManager> {
     {
         for (int i = 1; i <= ConfigManager.configEpisode.count; ++i)
         {
-            EpisodeItem item = Instantiate(episodeItem) as EpisodeItem;
+            EpisodeItem item = Instantiate(episodeItem);
             item.transform.parent = gridEpisode.transform;
             item.transform.localPosition = Vector3.zero;
             item.transform.localScale = Vector3.one; 

@@ -50,7 +50,7 @@ public class LevelPage : MonoBehaviour {
 				}
 			}
 
-			GameObject levelItem = (GameObject)Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity);
+			GameObject levelItem = Instantiate(levelItemPrefab, Vector3.zero, Quaternion.identity);
 			levelItem.GetComponent<RectTransform>().SetParent (transform);
 			levelItem.transform.localScale = Vector3.one;
 			
