@@ -56,7 +56,7 @@ public class ChangeLanguageViewScrollView : MonoBehaviour {
 
 		// Language values start at 1, so rows 1 to 11 map to the first eleven LanguageType values;
 		// adding a language means raising this count.
-		int totalVisibleRow = 11; 
+		int totalVisibleRow = GameConfig.LOCALIZATION_LANGUAGE_NUMBER; 
 		for (int i = 1; i <=totalVisibleRow; i++) {
 
 			GameObject tempRow = GameObject.Instantiate(rowPrefab, Vector3.zero, Quaternion.identity);

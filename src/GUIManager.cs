@@ -71,7 +71,7 @@ public class GUIManager : SingletonMono<GUIManager> {
 
         // Called by name after 60 seconds unless HideLoadingIndicator cancels it; renaming
         // ConnectionTimeout silently breaks this.
-        Invoke("ConnectionTimeout", 60);
+        Invoke("ConnectionTimeout", GameConfig.CONNECT_SERVER_TIMEOUT);
     }    
 
     public void HideLoadingIndicator()

@@ -45,7 +45,7 @@ public class HomeView : View
         SingletonMono<AudioManager>.instance.ButtonPlay();
         // Scale is the screen aspect relative to 16:9 (1.7777778), less 0.02; a 16:9 screen gives
         // 1.0 - 0.02 = 0.98.
-        GUIManager.screenScale = SingletonMono<GUIManager>.instance.screenAspect / 1.7777778f - 0.02f;
+        GUIManager.screenScale = SingletonMono<GUIManager>.instance.screenAspect / GameConfig.STANDARD_SCREEN_RATIO - 0.02f;
         ViewManager.SwitchView(ViewIndex.LevelPackageView);
     }
 

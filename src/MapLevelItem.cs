@@ -59,7 +59,7 @@ public class MapLevelItem : MonoBehaviour
         
 		int starCount = SingletonMono<DataManager>.instance.GetStarStoryLevel(gameMechanic, level);
         // A star count of -1 marks a locked level; 0 or more means the level is unlocked.
-        if(starCount > -1)
+        if(starCount > Const.LEVEL_LOCK)
         {
 			ShowStar(starCount);
             this.GetComponent<Image>().sprite = activeLevelSprite;
@@ -91,7 +91,7 @@ public class MapLevelItem : MonoBehaviour
        		 SingletonMono<AudioManager>.instance.ButtonPlay ();
 
              int starCount = SingletonMono<DataManager>.instance.GetStarStoryLevel(gameMechanic, level);
-             if(starCount > -1)
+             if(starCount > Const.LEVEL_LOCK)
              {
                
                  SingletonMono<DataManager>.instance.curMechanic = gameMechanic;
@@ -123,7 +123,7 @@ public class MapLevelItem : MonoBehaviour
     {
         int starCount = SingletonMono<DataManager>.instance.GetStarStoryLevel(gameMechanic, level);
         
-        if (starCount > -1)
+        if (starCount > Const.LEVEL_LOCK)
         {
             ShowStar(starCount);
             this.GetComponent<Image>().sprite = activeLevelSprite;
