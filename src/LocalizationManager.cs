@@ -12,9 +12,7 @@ public class LocalizationManager : SingletonMono<LocalizationManager>
     {
         get
         {
-            var chosenLanguage = PlayerPrefs.GetInt("LOCALIZATION_CONFIG_KEY", (int)LanguageType.Portugese);
-
-            return (LanguageType)chosenLanguage;
+            return (LanguageType)PlayerPrefs.GetInt("LOCALIZATION_CONFIG_KEY", (int)LanguageType.Portugese);
         }
 
         set
