@@ -45,11 +45,10 @@ public class PortalTutorialDialog : BaseDialog {
 
     public void ShowCandy2()
     {
-        // The variable name is reused, but this is the "item22" candy, which reappears at the
-        // second portal.
-        GameObject candy1 = board.FindChild("item22").gameObject;
-        iTween.ScaleTo(candy1, iTween.Hash("scale", 100 * Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.linear));
-        iTween.RotateTo(candy1, iTween.Hash("z", 720, "time", 1f, "easetype", iTween.EaseType.linear));
+        // This is the "item22" candy, which reappears at the second portal.
+        GameObject candy2 = board.FindChild("item22").gameObject;
+        iTween.ScaleTo(candy2, iTween.Hash("scale", 100 * Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.linear));
+        iTween.RotateTo(candy2, iTween.Hash("z", 720, "time", 1f, "easetype", iTween.EaseType.linear));
     }
 
     public void HidePortal2()
