@@ -116,7 +116,7 @@ public static class GameConfig
 
 	public const int MAGIC_GLOBE_SCORE_BONUS = 1000;
 	/// <summary>
-	/// TackeSupport.CorrectCo repeats 1.1 as a literal per combo, so change both together.
+	/// How long each combo score shows; the helpers wait this long per combo after a placement.
 	/// </summary>
 	public const float DISPLAY_COMBO_SCORE_TIME = 1.1f;
 

@@ -179,7 +179,7 @@ public class MagicBubble : Support
         int wCombo = SingletonMono<TileManager>.instance.CheckForCompleteRule(location);
         // The wait grows with each completed rule, e.g. 2 combos gives 2.4 s, so the combo effects
         // finish before destroy.
-        float wTime = wCombo * 1.1f + 0.2f;
+        float wTime = wCombo * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 
        
 

@@ -233,7 +233,7 @@ public class MagicGlobe : Support {
 
         int wCombo = TileManager.instance.CheckForCompleteRule(resultTarget.location);
         // The wait grows with completed combos: 2 combos wait 2.4 seconds, none waits 0.2.
-        float wTime = wCombo * 1.1f + 0.2f;
+        float wTime = wCombo * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 
         GameManager.instance.CheckComplete();
         yield return new WaitForSeconds(wTime);

@@ -233,7 +233,7 @@ public class PirateWitch : Support
         yield return new WaitForSeconds(0.1f);
 
         int wCombo = TileManager.instance.CheckForCompleteRule(location);
-        float wTime = wCombo * 1.1f + 0.2f;
+        float wTime = wCombo * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 
         GameManager.instance.CheckComplete();
         yield return new WaitForSeconds(wTime);

@@ -139,14 +139,14 @@ public class Portal : Support
         // The partner's completion rules are run and waited out before it is destroyed, then this
         // tile's. For example, 1 combo waits 1.3 seconds.
         int dCombo = TileManager.instance.CheckForCompleteRule(dependent.location);
-        float dTime = dCombo * 1.1f + 0.2f;
+        float dTime = dCombo * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 
         yield return new WaitForSeconds(dTime);
 
         dependent.OnItemDestroy();
 
         int wCombo = TileManager.instance.CheckForCompleteRule(location);
-        float wTime = wCombo * 1.1f + 0.2f;
+        float wTime = wCombo * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 
         GameManager.instance.CheckComplete();
         yield return new WaitForSeconds(wTime);

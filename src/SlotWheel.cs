@@ -213,7 +213,7 @@ public class SlotWheel : Support
         int count = TileManager.instance.CheckForCompleteRule(curTarget.location);
         // Waits 1.1s per completed rule plus 0.2s, e.g. 2 rules give 2.4s before the coroutine
         // ends.
-        float time = (count*1.1f) + 0.2f;
+        float time = (count * GameConfig.DISPLAY_COMBO_SCORE_TIME) + 0.2f;
         GameManager.instance.CheckComplete();
         yield return new WaitForSeconds(time);
     }

@@ -213,7 +213,7 @@ public class SuperPortal : Support
         {
             SuperPortal dependent = dependents[i];
             int combo = TileManager.instance.CheckForCompleteRule(dependent.location);
-            float wtime = combo*1.1f;
+            float wtime = combo * GameConfig.DISPLAY_COMBO_SCORE_TIME;
             // Waits 1.1s per completed rule for each dependent in turn, so rule effects play one
             // after another.
             yield return new WaitForSeconds(wtime);
@@ -229,7 +229,7 @@ public class SuperPortal : Support
         dependents.Clear();
         yield return new WaitForSeconds(0.1f);
         int comboNum = TileManager.instance.CheckForCompleteRule(location);
-        float dtime = (comboNum*1.1f) + 0.2f;
+        float dtime = (comboNum * GameConfig.DISPLAY_COMBO_SCORE_TIME) + 0.2f;
         GameManager.instance.CheckComplete();
         yield return new WaitForSeconds(dtime);
 

@@ -84,7 +84,7 @@ public class SweetToothSupport : Support
         if(comboScore)
         {
         	 int comboNum = TileManager.instance.CheckForCompleteRule(resultTarget.location);
-        	float dtime = (comboNum*1.1f) + 0.2f;
+        	float dtime = (comboNum * GameConfig.DISPLAY_COMBO_SCORE_TIME) + 0.2f;
         	GameManager.instance.CheckComplete();
 	        yield return new WaitForSeconds(dtime);
         }

@@ -175,9 +175,8 @@ public class TackeSupport : Support {
 		if (comboScore) {
 			// Compute complete rule
 			int comboNum = SingletonMono<TileManager>.instance.CheckForCompleteRule(currentTarget.location);
-			// About 1.1 s per combo plus 0.2 s. For example, 2 combos give 2.4 s. This matches
-			// GameConfig.DISPLAY_COMBO_SCORE_TIME.
-			float dtime = comboNum * 1.1f + 0.2f;
+			// About 1.1 s per combo plus 0.2 s. For example, 2 combos give 2.4 s.
+			float dtime = comboNum * GameConfig.DISPLAY_COMBO_SCORE_TIME + 0.2f;
 			SingletonMono<GameManager>.instance.CheckComplete();
 			yield return new WaitForSeconds (dtime);
 		}
