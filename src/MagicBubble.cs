@@ -167,7 +167,7 @@ public class MagicBubble : Support
         if (ms != null)
         {
             SingletonMono<DataManager>.instance.UpdateScore(ms.score);
-            SingletonMono<GameManager>.instance.ShowScoreIndicator(ms.score, correctTarget.civiComplete.transform.position, 70);                  
+            SingletonMono<GameManager>.instance.ShowScoreIndicator(ms.score, correctTarget.civiComplete.transform.position, GameConfig.BONUS_SCORE_TEXT_FONT_SIZE);                  
             if (ms.isEarlyGuess)
             {
                 yield return new WaitForSeconds(1f);

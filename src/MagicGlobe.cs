@@ -222,7 +222,7 @@ public class MagicGlobe : Support {
 		MechanicScore ms = TileManager.instance.CheckScoreForMechanic (curMove);
 		if (ms != null) {
 			DataManager.instance.UpdateScore (ms.score);
-			GameManager.instance.ShowScoreIndicator (ms.score, resultTarget.civiComplete.transform.position, 70);
+			GameManager.instance.ShowScoreIndicator (ms.score, resultTarget.civiComplete.transform.position, GameConfig.BONUS_SCORE_TEXT_FONT_SIZE);
 			if (ms.isEarlyGuess) {
 				yield return new WaitForSeconds (1);
 				GameManager.instance.ShowTextEffect (ms.textEffect.ToString (), 0.6f);

@@ -221,7 +221,7 @@ public class PirateWitch : Support
         if (ms != null)
         {
             DataManager.instance.UpdateScore(ms.score);
-            GameManager.instance.ShowScoreIndicator(ms.score, resultTarget.civiComplete.transform.position, 70);
+            GameManager.instance.ShowScoreIndicator(ms.score, resultTarget.civiComplete.transform.position, GameConfig.BONUS_SCORE_TEXT_FONT_SIZE);
 
             if (ms.isEarlyGuess)
             {

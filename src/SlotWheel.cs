@@ -200,7 +200,7 @@ public class SlotWheel : Support
         if(ms != null)
         {
             DataManager.instance.UpdateScore(ms.score);
-            GameManager.instance.ShowScoreIndicator(ms.score,curTarget.civiComplete.transform.position,70);
+            GameManager.instance.ShowScoreIndicator(ms.score,curTarget.civiComplete.transform.position,GameConfig.BONUS_SCORE_TEXT_FONT_SIZE);
 
             if(ms.isEarlyGuess)
             {

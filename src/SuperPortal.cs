@@ -198,7 +198,7 @@ public class SuperPortal : Support
         if(ms != null)
         {
             DataManager.instance.UpdateScore(ms.score);
-            GameManager.instance.ShowScoreIndicator(ms.score,result.civiComplete.transform.position,70);
+            GameManager.instance.ShowScoreIndicator(ms.score,result.civiComplete.transform.position,GameConfig.BONUS_SCORE_TEXT_FONT_SIZE);
 
             if(ms.isEarlyGuess)
             {
