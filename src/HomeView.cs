@@ -295,7 +295,7 @@ public class HomeView : View
 
     /// <summary>
     /// Removes itself first so a later login event does not run this again; a completion that never
-    /// arrives leaves the handler attached.
+    /// arrives leaves the handler attached until this copy of the view is destroyed.
     /// </summary>
     public void LoginCompleted()
     {
@@ -374,6 +374,21 @@ public class HomeView : View
 
     public override void WalkedOut()
     {
+    }
+
+    /// <summary>
+    /// A login or logout that failed leaves its handler attached; it goes with this copy of the
+    /// view, so a later result reaches only the copy shown then.
+    /// </summary>
+    void OnDestroy()
+    {
+        // At quit the manager can be destroyed first, and then there is nothing to detach from.
+        if (SingletonMono<UserManager>.instance == null)
+        {
+            return;
+        }
+        SingletonMono<UserManager>.instance.OnUserManagerLoginCompleted-=new UserManager.ManageUserHandler(LoginCompleted);
+        SingletonMono<UserManager>.instance.OnUserManagerLogoutCompleted-=new UserManager.ManageUserHandler(LogoutCompleted);
     }
 
     void CheckSoundStatus()

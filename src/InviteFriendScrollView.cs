@@ -50,6 +50,20 @@ public class InviteFriendScrollView : MonoBehaviour {
         ShowScrollBar(false);
     }
 
+    /// <summary>
+    /// A list that loaded empty, or never got its answer, leaves its handler attached; it goes
+    /// with the view, so a later fetch, such as a login's, does not reach this destroyed copy.
+    /// </summary>
+    void OnDestroy()
+    {
+        // At quit the manager can be destroyed first, and then there is nothing to detach from.
+        if (SingletonMono<UserManager>.instance == null)
+        {
+            return;
+        }
+        SingletonMono<UserManager>.instance.OnGetInvitableFriendsFinished -= new UserManager.InvitFriendsHandler(GetInvitableFriendsFinished);
+    }
+
     void GetComponent()
     {
         rectTranform = GetComponent<RectTransform>();

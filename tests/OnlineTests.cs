@@ -76,6 +76,19 @@ public class OnlineTests : IDisposable
 		return s.prefs;
 	}
 
+	/// <summary>A player who logged in from home's first dialog, with Classic levels 1 to 6 won: the
+	/// Play button then opens level 7, where the invite view shows.</summary>
+	private Session LoggedInWithLevels1To6Won()
+	{
+		Session s = Start();
+		s.Do("press LoginFacebookDialog OnOKClick", "wait 0.2");
+		for (int level = 1; level <= 6; level++)
+		{
+			DataManager.instance.SaveStoryLevel(GameMechanic.Classic, level, 3);
+		}
+		return s;
+	}
+
 	private int Calls(string method)
 	{
 		lock (calls)
@@ -109,6 +122,22 @@ public class OnlineTests : IDisposable
 		Assert.Equal("True", me.removeAds);
 		Assert.Equal("1", me.items.Single()["item_id"]);
 		Assert.NotNull(me.Result((int)GameMechanic.Classic, 1));
+	}
+
+	[Fact]
+	public void ALoginAfterACancelledOneAndATripAwayFromHomeSavesTheAccountAndSendsTheProgressUp()
+	{
+		JObject cancelled = JObject.Parse(File.ReadAllText(facebook));
+		cancelled["login_cancelled"] = true;
+		File.WriteAllText(facebook, cancelled.ToString());
+		Session s = Start();
+		s.Do("press LoginFacebookDialog OnOKClick", "press BaseOK OnButtonOK", "press HomeView OnPlayButtonClick", "wait 1", "press LevelPackageView OnCloseButtonClick", "wait 1");
+		Settings(Me, "Robin", "Tester", 5);
+		string look = s.Do("press HomeView OnFacebookButtonClick", "wait 2", "look");
+		Assert.Contains("[btn_logout_fb_1]", look);
+		Assert.StartsWith(Me + "|Robin|Tester|", PlayerPrefs.GetString("LOGIN_USER_ID_KEY"));
+		Assert.Equal(1, Calls("CheckIdMethod"));
+		Assert.NotNull(server.Data.PlayerByFacebookId(Me).Result((int)GameMechanic.Classic, 1));
 	}
 
 	[Fact]
@@ -326,12 +355,7 @@ public class OnlineTests : IDisposable
 	public void InviteAtLevel7PagesSearchesSelectsAndSendsToTheChosenThenWaits23Hours()
 	{
 		Settings(Me, "Robin", "Tester", 60);
-		Session s = Start();
-		s.Do("press LoginFacebookDialog OnOKClick", "wait 0.2");
-		for (int level = 1; level <= 6; level++)
-		{
-			DataManager.instance.SaveStoryLevel(GameMechanic.Classic, level, 3);
-		}
+		Session s = LoggedInWithLevels1To6Won();
 		string look = s.Do("press HomeView OnPlayButtonClick", "wait 1", "press pack_Classic OnClickMe", "wait 2", "look");
 		Assert.Contains("View: InviteFriendView", look);
 		Assert.Contains("iv_row_49/if_name: Name50 Even", look);
@@ -358,6 +382,20 @@ public class OnlineTests : IDisposable
 		DataManager.instance.SaveStoryLevel(GameMechanic.Classic, 7, 3);
 		Assert.DoesNotContain("InviteFriendView", s.Do("press InGameMenuManager OnBackButtonClick", "wait 2", "press pack_Classic OnClickMe", "wait 2", "look"));
 		Assert.Contains("Level: " + Text("Stage") + " 8", s.Do("look"));
+	}
+
+	[Fact]
+	public void AnInviteListOpenedEmptyAndLeftDoesNotStopALaterLogin()
+	{
+		Settings(Me, "Robin", "Tester", 0);
+		Session s = LoggedInWithLevels1To6Won();
+		Assert.Contains("View: InviteFriendView", s.Do("press HomeView OnPlayButtonClick", "wait 1", "press pack_Classic OnClickMe", "wait 2", "look"));
+		s.Do("press InviteFriendView OnCloseButtonClick", "wait 1", "press InGameMenuManager OnBackButtonClick", "wait 2", "press LevelPackageView OnCloseButtonClick", "wait 1");
+		s.Do("press HomeView OnFacebookButtonClick", "press BasicOKDialog OnButtonOK");
+		Settings(Me, "Robin", "Tester", 5);
+		Assert.Contains("[btn_logout_fb_1]", s.Do("press HomeView OnFacebookButtonClick", "wait 1", "look"));
+		Assert.Equal(5, UserManager.instance.friendList.Count);
+		Assert.Equal(2, Calls("CheckIdMethod"));
 	}
 
 	[Fact]
